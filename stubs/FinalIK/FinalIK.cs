@@ -84,6 +84,9 @@ namespace RootMotion.FinalIK
             if (held[(int)effector] != null && !interrupt) return false;
             held[(int)effector] = interactionObject;
             interactionObject.transform.SetParent(transform, true);
+            // The object goes into the hand: a point beside the body, on the effector's side.
+            interactionObject.transform.localPosition = new Vector3(effector == FullBodyBipedEffector.LeftHand ? -0.3f : 0.3f, 0.8f, 0.2f);
+            interactionObject.transform.localRotation = Quaternion.identity;
             return true;
         }
 

@@ -62,8 +62,10 @@ namespace UnityEngine
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
                 if (GetComponent(req.type) == null) AddComponent(req.type);
             var c = (Component)Activator.CreateInstance(type);
+            Cloner.FillSerialized(c);
             c.AttachTo(this);
             components.Add(c);
+            Host.Track(c);
             c.OnAttached();
             if (activeInHierarchy) Host.Wake(c);
             return c;

@@ -87,7 +87,11 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb && mb.started && mb.isActiveAndEnabled && !mb.destroyed)
                 {
                     var anim = mb.GetComponent<Animator>();
-                    if (anim != null && anim.enabled) Messages.Send(mb, "OnAnimatorMove", null);
+                    if (anim != null && anim.enabled)
+                    {
+                        Messages.Send(mb, "OnAnimatorMove", null);
+                        Messages.Send(mb, "OnAnimatorIK", 0);
+                    }
                 }
             Broadcast("LateUpdate", null);
             Coroutines.Resume(true);
@@ -264,6 +268,21 @@ namespace UnityEngine
             return copy;
         }
 
+        /// <summary>A script's serialized fields of a serializable class are never null, as in Unity.</summary>
+        internal static void FillSerialized(Component c)
+        {
+            if (!(c is MonoBehaviour) || c.GetType().Assembly == typeof(Object).Assembly) return;
+            for (var t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (var f in t.GetFields(Fields))
+                {
+                    var ft = f.FieldType;
+                    if (f.GetValue(c) != null || ft.IsArray || ft == typeof(string) || typeof(Object).IsAssignableFrom(ft)) continue;
+                    if (!ft.IsClass || ft.GetCustomAttribute<SerializableAttribute>() == null || ft.Assembly == typeof(object).Assembly) continue;
+                    if ((f.IsPublic && !f.IsNotSerialized) || f.GetCustomAttribute<SerializeField>() != null)
+                        f.SetValue(c, Activator.CreateInstance(ft));
+                }
+        }
+
         /// <summary>Copies the fields declared below stopAt; a script copies only what Unity serializes.</summary>
         static void CopyFields(object src, object dst, Dictionary<object, object> map, Type stopAt, bool serializedOnly)
         {
@@ -390,6 +409,7 @@ namespace UnityEngine
     {
         public static bool isPlaying { get { return true; } }
         public static int targetFrameRate = -1;
-        public static void Quit() { Host.QuitRequested = true; }
+        /// <summary>Ends the host's run; PlayerPrefs are written on the way out, as Unity does.</summary>
+        public static void Quit() { PlayerPrefs.Save(); Host.QuitRequested = true; }
     }
 }

@@ -13,7 +13,7 @@ namespace UnityEngine
         internal bool destroyed;
         string objectName = "";
 
-        public string name { get { return objectName; } set { objectName = value ?? ""; } }
+        public virtual string name { get { return objectName; } set { objectName = value ?? ""; } }
 
         public int GetInstanceID() { return id; }
 
