@@ -339,13 +339,8 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get { return deltaTime; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static float fixedDeltaTime { get { return deltaTime; } set { } }
         public static float time { get; private set; }
-        public static float timeSinceLevelLoad { get { return time; } }
-        public static float unscaledTime { get { return time; } }
-        public static float realtimeSinceStartup { get { return time; } }
         public static int frameCount { get; private set; }
         public static float timeScale = 1f;
 
@@ -372,15 +367,8 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; set; }
         public static bool GetMouseButtonDown(int button) { return mouseDown[button]; }
-        public static bool GetMouseButtonUp(int button) { return mouseUp[button]; }
-        public static bool GetMouseButton(int button) { return mouseHeld[button]; }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-        public static bool GetKey(KeyCode key) { return keysDown.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
         public static bool anyKeyDown { get { return anyKeyDownValue; } }
-        public static bool anyKey { get { return anyKeyDownValue || mouseHeld[0]; } }
-        public static float GetAxis(string axisName) { return 0f; }
-        public static bool GetButtonDown(string buttonName) { return false; }
 
         internal static void EndFrame()
         {
@@ -407,8 +395,6 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static bool isPlaying { get { return true; } }
-        public static int targetFrameRate = -1;
         /// <summary>Ends the host's run; PlayerPrefs are written on the way out, as Unity does.</summary>
         public static void Quit() { PlayerPrefs.Save(); Host.QuitRequested = true; }
     }

@@ -41,8 +41,6 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             Host.ScheduleDestroy(obj, t);
         }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Host.DestroyNow(obj); }
-        public static void DontDestroyOnLoad(Object target) { }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, false, Vector3.zero, Quaternion.identity); }
         public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false, Vector3.zero, Quaternion.identity); }
@@ -51,14 +49,6 @@ namespace UnityEngine
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, null, true, position, rotation); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, true, position, rotation); }
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (var go in Host.Objects)
-                if (go.activeInHierarchy)
-                    foreach (var c in go.components)
-                        if (c is T t && !c.destroyed) return t;
-            return null;
-        }
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             var list = new List<T>();
@@ -90,10 +80,7 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Host.Log?.Invoke(message == null ? "Null" : message.ToString()); }
-        public static void LogWarning(object message) { Log(message); }
         public static void LogError(object message) { Log(message); }
         public static void LogException(Exception e) { Host.Log?.Invoke(e.ToString()); }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 }

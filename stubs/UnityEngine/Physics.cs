@@ -31,7 +31,6 @@ namespace UnityEngine
                 return rb != null ? rb.transform : collider.transform;
             }
         }
-        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
     }
 
     public struct Bounds
@@ -195,9 +194,7 @@ namespace UnityEngine
         public bool isKinematic;
         public bool useGravity = true;
         public float mass = 1f;
-        public float drag;
         public Vector3 velocity;
-        public Vector3 angularVelocity;
 
         public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
         public void AddForce(Vector3 force, ForceMode mode)
@@ -324,9 +321,6 @@ namespace UnityEngine
         public bool orthographic = true;
         public float orthographicSize = 5f;
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
-        public float depth;
 
         public static Camera main
         {
@@ -341,8 +335,6 @@ namespace UnityEngine
             }
         }
 
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
         public float aspect { get { return (float)Screen.width / Screen.height; } }
 
         float HalfHeightAt(float distance)
@@ -370,10 +362,5 @@ namespace UnityEngine
             return new Vector3((nx + 1) * 0.5f * Screen.width, (ny + 1) * 0.5f * Screen.height, z);
         }
 
-        public Vector3 ScreenToWorldPoint(Vector3 pos)
-        {
-            var ray = ScreenPointToRay(pos);
-            return orthographic ? ray.GetPoint(pos.z) : ray.GetPoint(pos.z / Math.Max(1e-6f, Vector3.Dot(ray.direction, transform.forward)));
-        }
     }
 }
