@@ -131,6 +131,17 @@ public class CarryAndGardenTests : FarmTest
     }
 
     [Fact]
+    public void TakingTheStickAgainDuringTheFadeKeepsTheGiggleAndTheTrail()
+    {
+        Start();
+        var stick = Item("Stick").GetComponent<Stick>();
+        var giggle = Item("Stick").GetComponent<AudioSource>();
+        Do("click Stick", "wait 8", "click Stick", "wait 0.5", "click Stick", "wait 4");
+        Assert.True(God.hasStick && stick.looking && giggle.isPlaying && giggle.volume > 0.9f);
+        Assert.NotNull(stick.stickTarget.GetComponentInChildren<TrailRenderer>());
+    }
+
+    [Fact]
     public void TheShrineOpensForThePrayerAndAClickEndsItAndClosesIt()
     {
         Start();
