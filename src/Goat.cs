@@ -579,7 +579,7 @@ public class Goat : MonoBehaviour
             return;
         }
 
-        GetComponent<HungerMouseOverIcon>().IconOff();
+        StartCoroutine(GetComponent<HungerMouseOverIcon>().IconOff());
 
         dead = true;
 
@@ -1055,6 +1055,8 @@ public class Goat : MonoBehaviour
 
         StartCoroutine(TikvahSingFadeOut());
 
+        progressBar.StopProgressBar();
+
         lerp = 0.75f;
 
         while (lerp > 0)
@@ -1179,7 +1181,6 @@ public class Goat : MonoBehaviour
             yield return null;
         }
 
-        playerAgent.isStopped = true;
         StartCoroutine(SmoothRotation.SmoothRotate(playerTransform, closestTarget));
 
         GetComponent<GoatPetMouseOverIcon>().Speach();
@@ -1212,6 +1213,8 @@ public class Goat : MonoBehaviour
         StartCoroutine(lookUp(5f));
 
         petting = true;
+
+        playerAgent.isStopped = true;
 
         gameManager.interacting = true;
 
