@@ -148,17 +148,20 @@ public class GoatTests : FarmTest
     {
         var goat = StartWithGoats()[0];
         Assert.True(Until(() => Bales().Length == 2, 2));
-        Put(goat, new Vector3(0, 0, 5));
         var bales = Bales();
-        bales[0].amountLeft = 6;
+        bales[1].transform.position = new Vector3(5, 0, -1);
+        bales[1].amountLeft = 6;
+        Put(goat, new Vector3(4, 0, 1));
         goat.hunger = 120;
         Do("wait 0.5");
         Assert.True(goat.hungry);
         Assert.True(Up(goat, "Hunger Bubble"));
-        Assert.True(Until(() => bales[0] == null, 10));
+        Assert.True(Until(() => bales[1] == null, 10));
+        Assert.Equal(100, bales[0].amountLeft);
         Assert.Single(Bales());
         Assert.True(Until(() => goat.hunger == 0, 30));
-        Assert.InRange(bales[1].amountLeft, 50, 90);
+        Assert.InRange(bales[0].amountLeft, 50, 90);
+        Assert.Equal(bales[0].amountLeft / 100, bales[0].transform.localScale.x, 2);
         Assert.False(goat.iseating);
         Assert.False(Up(goat, "Hunger Bubble"));
     }
@@ -212,6 +215,7 @@ public class GoatTests : FarmTest
         var slot = GameObject.Find("Grave Slot 1");
         Assert.True(slot.GetComponent<Grave>().hasGrave);
         Assert.True(Vector3.Distance(Player.transform.position, slot.transform.Find("Grave Stand").position) < 0.1f);
+        // The save that the next morning makes.
         PlayerPrefsController.Save();
         Assert.Equal(1, PlayerPrefs.GetInt(PlayerPrefsController.graveCount));
     }
