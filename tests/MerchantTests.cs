@@ -40,7 +40,7 @@ public class MerchantTests : FarmTest
         Assert.True(Until(() => Vector3.Distance(Merchant.transform.position, new Vector3(0, 0, -7.5f)) < 0.1f, 20));
         float arrived = Time.time;
         Assert.True(Until(() => !Merchant.activeSelf, 60));
-        Assert.InRange(Time.time - arrived, 25f, 45f);
+        Assert.InRange(Time.time - arrived, 36f, 40f);
         Assert.True(Vector3.Distance(Merchant.transform.position, new Vector3(16, 0, -8)) < 0.2f);
         Assert.True(Until(() => Merchant.activeSelf || !Sun.day, 300));
         Assert.False(Merchant.activeSelf);
@@ -142,6 +142,9 @@ public class MerchantTests : FarmTest
     public void TheMerchantsLetterIsTakenOnceReadFromThePlayerAndKeptInTheSave()
     {
         Start(2);
+        // No letter yet: the player's bubble has no read-letter button.
+        Do("click Player", "wait 0.5");
+        Assert.True(Up("Call Goats Bubble") && !Up("Read Letter Bubble"));
         Shopping();
         Assert.Equal(3, Shop.letterToDeliver);
         Do("click Take Letter Button", "wait 0.5");
@@ -175,7 +178,9 @@ public class MerchantTests : FarmTest
     {
         StartSaved(3, (PlayerPrefsController.lettersCount, 3), (PlayerPrefsController.lettersArray[0], 1),
             (PlayerPrefsController.lettersArray[1], 2), (PlayerPrefsController.lettersArray[2], 4));
-        Do("click Player", "wait 0.5", "click Read Letter Button", "wait 2");
+        // Quit is ignored while the browser fades in.
+        Do("click Player", "wait 0.5", "click Read Letter Button", "click Quit Button", "wait 2");
+        Assert.True(Letters.GetComponent<CanvasGroup>().alpha > 0.99f);
         Assert.True(Showing(4));
         Do("click Right Button");
         Assert.True(Showing(4));
