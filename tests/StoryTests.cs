@@ -142,6 +142,10 @@ public class StoryTests : FarmTest
             Assert.Equal(!near, goat.GetComponent<Animator>().GetBool("Graze"));
         }
         Assert.True(Until(() => Tagged("Goat").Any(g => g.GetComponent<AudioSource>().isPlaying), 45));
+        Do("click Player", "wait 0.5", "click Call Goats Button");
+        Assert.True(Until(() => Tagged("Goat").Any(g => g.GetComponent<Animator>().GetBool("move")), 5));
+        var walker = Tagged("Goat").First(g => g.GetComponent<Animator>().GetBool("move"));
+        Assert.Equal(1f, walker.GetComponent<Animator>().GetFloat("Speed"));
 
         SongBird bird = null;
         Assert.True(Until(() => (bird = Tagged("Song Bird").Select(b => b.GetComponent<SongBird>()).FirstOrDefault(b => b.sitting)) != null, 120));
