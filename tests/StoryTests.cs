@@ -74,7 +74,11 @@ public class StoryTests : FarmTest
         var merchant = GameObject.FindGameObjectWithTag("The Entertainer");
         Assert.NotNull(merchant);
         Assert.Equal(1f, merchant.GetComponent<NavMeshAgent>().speed);
-        Assert.Equal(15f, Get<ShopkeeperSpawn>("ShopkeeperSpawner").waitTime);
+        var visit = Get<ShopkeeperSpawn>("ShopkeeperSpawner");
+        Assert.True(Until(() => visit.waiting, 30));
+        float arrived = Time.time;
+        Assert.True(Until(() => !visit.waiting, 30));
+        Assert.InRange(Time.time - arrived, 16f, 18f);
     }
 
     [Fact]
