@@ -91,6 +91,7 @@ public class StoryTests : FarmTest
         Assert.Equal(0.6f, SunLight.GetComponent<LightIntensity>().intensityCap);
         Assert.True(SunLight.intensity > 0.55f);
         Assert.Equal(0.15f, Player.GetComponent<NavMeshAgent>().speed);
+        Assert.Equal("Mute Music", AudioMixerSnapshot.current.name);
         Do("click House");
         Assert.True(Until(() => Sun.timeStopped, 60));
         Assert.True(Time.time < 100);
