@@ -78,7 +78,8 @@ public class CheeseInteract : MonoBehaviour
     }
 
     /// <summary>
-    /// A click on the way gives up the walk. A batch that is not ready when the stirring ends lets
+    /// A click that sends the player elsewhere gives up the walk; another click on the big bucket
+    /// does not. A batch that is not ready when the stirring ends lets
     /// go of makingCheese, so the next click on the big bucket comes back to pour and stir more.
     /// </summary>
     public IEnumerator WalkToCheese()
@@ -88,7 +89,7 @@ public class CheeseInteract : MonoBehaviour
         while (Vector3.Distance(playerTransform.position, standTransform.position) > 0.5f)
         {
             yield return null;
-            if (Input.GetMouseButtonDown(0))
+            if (Input.GetMouseButtonDown(0) && playerAgent.destination != standTransform.position)
             {
                 makingCheese = false;
                 yield break;

@@ -59,10 +59,10 @@ public class CheeseAndEggsTests : FarmTest
     }
 
     [Fact]
-    public void TooLittleMilkLightsNoFire()
+    public void TooLittleMilkLightsNoFireAndASecondClickOnTheWayKeepsTheWalk()
     {
         Start();
-        Do("click Big Bucket");
+        Do("click Big Bucket", "wait 1", "click Big Bucket");
         Assert.True(Until(() => Text == "Not enough milk to make cheese...", 15));
         Do("wait 1");
         Assert.False(Pot.makingCheese || Pot.stirringCheese || God.interacting);
@@ -147,7 +147,9 @@ public class CheeseAndEggsTests : FarmTest
         Assert.True(HenHouse.hasEggs);
         Assert.False(Basket.hasEggs);
 
-        Start(7);
+        Start(6);
+        Do("wait 1");
+        Assert.Equal(7, God.dayCount);
         Assert.False(HenHouse.hasEggs);
         Do("click Chicken House");
         Assert.True(Until(() => Text == "No eggs today...", 15));
