@@ -39,6 +39,7 @@ public class CheeseAndEggsTests : FarmTest
         Assert.True(Until(() => Pot.stirringCheese, 15));
         Assert.Equal(milk, Pot.milkPoured);
         Assert.Equal(0, God.milkCollected);
+        Assert.False(GameObject.Find("Milk").GetComponent<MeshRenderer>().enabled);
         Assert.True(God.interacting);
         Assert.True(GameObject.Find("Fire").GetComponent<Light>().enabled);
         Do("wait 1");
