@@ -11,7 +11,6 @@ public class PetButtonIcon : MonoBehaviour
     public SpriteRenderer spriteRenderer;
     private GoatPetMouseOverIcon mouseOverIcon;
     private BoxCollider boxcollider;
-    private float waitTime;
     private Goat goat;
     public Sprite onSprite;
     public Sprite offSprite;
@@ -29,7 +28,6 @@ public class PetButtonIcon : MonoBehaviour
         spriteRenderer.enabled = false;
         spriteRenderer.sprite = offSprite;
         transform.localPosition = offset;
-        waitTime = mouseOverIcon.waitTime;
         boxcollider.enabled = false;
         buttonOn = false;
     }
@@ -67,11 +65,6 @@ public class PetButtonIcon : MonoBehaviour
     {
         spriteRenderer.sprite = offSprite;
         buttonOn = false;
-    }
-
-    void OnMouseDown()
-    {
-
     }
 
     void OnMouseUpAsButton()

@@ -11,7 +11,6 @@ public class ReadLetterButtonIcon : MonoBehaviour
     public SpriteRenderer spriteRenderer;
     private ReadLetterMouseOverIcon mouseOverIcon;
     private BoxCollider boxcollider;
-    private float waitTime;
     private GameManager gameManager;
     private Letters lettersManager;
     // Set only on the merchant's button.
@@ -34,7 +33,6 @@ public class ReadLetterButtonIcon : MonoBehaviour
         spriteRenderer.enabled = false;
         spriteRenderer.sprite = offSprite;
         transform.localPosition = offset;
-        waitTime = mouseOverIcon.waitTime;
         boxcollider.enabled = false;
         buttonOn = false;
     }
@@ -72,11 +70,6 @@ public class ReadLetterButtonIcon : MonoBehaviour
     {
         spriteRenderer.sprite = offSprite;
         buttonOn = false;
-    }
-
-    void OnMouseDown()
-    {
-
     }
 
     void OnMouseUpAsButton()

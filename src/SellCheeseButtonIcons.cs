@@ -26,8 +26,6 @@ public class SellCheeseButtonIcons : MonoBehaviour
 
     BoxCollider collider;
 
-    float waitTime;
-
     HelperText helperText;
 
     Vector3 lookDir;
@@ -54,8 +52,6 @@ public class SellCheeseButtonIcons : MonoBehaviour
         spriteRenderer.enabled = false;
         spriteRenderer.sprite = offSprite;
         transform.localPosition = offset;
-
-        waitTime = EntertainerMouseOverIcon.waitTime;
         collider.enabled = false;
         buttonOn = false;
     }
@@ -100,11 +96,6 @@ public class SellCheeseButtonIcons : MonoBehaviour
     {
         spriteRenderer.sprite = offSprite;
         buttonOn = false;
-    }
-
-    void OnMouseDown()
-    {
-
     }
 
     void OnMouseUpAsButton()
