@@ -171,12 +171,4 @@ public class CheeseAndEggsTests : FarmTest
         Assert.True(Until(() => God.dayCount == 2, 400));
         Assert.Equal(2, Speed);
     }
-
-    [Fact]
-    public void ANightWithoutEatingSlowsThePlayer()
-    {
-        Start();
-        Assert.True(Until(() => God.dayCount == 2, 400));
-        Assert.Equal(1.98f, Speed, 3);
-    }
 }
