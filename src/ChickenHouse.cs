@@ -35,8 +35,6 @@ public class ChickenHouse : MonoBehaviour
         standTransform = GetComponentInChildren<LocationTargetIdentifier>().transform;
         open = false;
         animator.SetBool("Open", open);
-        // The hens lay no more from the seventh day, as PostProcessTransition has it each morning.
-        hasEggs = PlayerPrefs.GetInt(PlayerPrefsController.dayCount) < 7;
     }
 
     /// <summary>

@@ -23,27 +23,21 @@ public static class PlayerPrefsController
     {
         GameManager gameManager = GameObject.Find("God").GetComponent<GameManager>();
 
-        // In the first 5 seconds (the morning of a new start) the farm is still being rebuilt from
-        // the saved counts, hay, cheese and goats half a second apart, so only the day and the speed
-        // are written then.
-        if (gameManager.time >= 5f)
+        // AliveGoatCounter has just counted the goats, except from day 10, where it leaves
+        // aliveGoats alone. The stored day is still yesterday's here, as it is for the counter.
+        if (PlayerPrefs.GetInt(dayCount) < 10)
         {
-            // AliveGoatCounter has just counted the goats, except from day 10, where it leaves
-            // aliveGoats alone. The stored day is still yesterday's here, as it is for the counter.
-            if (PlayerPrefs.GetInt(dayCount) < 10)
-            {
-                PlayerPrefs.SetInt(goatCount, GameObject.Find("Goat Spawner").GetComponent<GoatSpawner>().aliveGoats);
-            }
-            PlayerPrefs.SetInt(graveCount, GameObject.Find("Graves").GetComponent<GraveDigger>().graveCount);
-            PlayerPrefs.SetInt(hayCount, GameObject.FindGameObjectsWithTag("Hay").Length);
-            PlayerPrefs.SetInt(cheeseCount, GameObject.FindGameObjectsWithTag("Cheese").Length);
+            PlayerPrefs.SetInt(goatCount, GameObject.Find("Goat Spawner").GetComponent<GoatSpawner>().aliveGoats);
+        }
+        PlayerPrefs.SetInt(graveCount, GameObject.Find("Graves").GetComponent<GraveDigger>().graveCount);
+        PlayerPrefs.SetInt(hayCount, GameObject.FindGameObjectsWithTag("Hay").Length);
+        PlayerPrefs.SetInt(cheeseCount, GameObject.FindGameObjectsWithTag("Cheese").Length);
 
-            int[] collectedLetters = GameObject.FindGameObjectWithTag("Letter Canvas").GetComponent<Letters>().collectedLetters;
-            PlayerPrefs.SetInt(lettersCount, collectedLetters.Length);
-            for (int i = 0; i < collectedLetters.Length; i++)
-            {
-                PlayerPrefs.SetInt(lettersArray[i], collectedLetters[i]);
-            }
+        int[] collectedLetters = GameObject.FindGameObjectWithTag("Letter Canvas").GetComponent<Letters>().collectedLetters;
+        PlayerPrefs.SetInt(lettersCount, collectedLetters.Length);
+        for (int i = 0; i < collectedLetters.Length; i++)
+        {
+            PlayerPrefs.SetInt(lettersArray[i], collectedLetters[i]);
         }
 
         PlayerPrefs.SetInt(dayCount, gameManager.dayCount);

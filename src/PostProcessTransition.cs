@@ -110,20 +110,47 @@ public class PostProcessTransition : MonoBehaviour
         // The NightDayTransition started above has already made its intro check using the
         // serialized value. From here on, Update's restarts return early until intro is false.
         intro = true;
+        endGameCalled = false;
         plagueCalled = false;
 
         stopCoroutine = false;
         pauseLerping = false;
 
-        // The intro morning above has already run IncrementDayCounter's events for the stored
-        // day. The load adds day 10's ravens, which a played day 10 keeps from day 9.
+        // Replays the scripted spawns for the stored day when the scene loads; IncrementDayCounter
+        // runs the same checks each morning.
+        if(PlayerPrefs.GetInt(PlayerPrefsController.dayCount) == 2)
+        {
+            Transform spawn = GameObject.Find("Crow Perch Position").GetComponent<Transform>();
+            GameObject clone;
+            clone = Instantiate(singleCrow, spawn.transform.position, spawn.transform.rotation);
+        }
+
+        if(PlayerPrefs.GetInt(PlayerPrefsController.dayCount) == 3)
+        {
+            Transform spawn = GameObject.Find("Dead Song Bird Spawn Point").GetComponent<Transform>();
+            GameObject clone;
+            clone = Instantiate(deadBird, spawn.transform.position, spawn.transform.rotation);
+        }
+        if (PlayerPrefs.GetInt(PlayerPrefsController.dayCount) == 4)
+        {
+            StartCoroutine(GameObject.Find("Ghost Goat Spawner").GetComponent<GhostGoatSpawner>().SpawnGoats());
+        }
+
+        if(PlayerPrefs.GetInt(PlayerPrefsController.dayCount) == 8)
+        {
+            StartCoroutine(GameObject.Find("Raven Spawner").GetComponent<SpawnRavens>().Spawn3Ravens());
+        }
+        if(PlayerPrefs.GetInt(PlayerPrefsController.dayCount) == 9)
+        {
+            StartCoroutine(GameObject.Find("Raven Spawner").GetComponent<SpawnRavens>().SpawnAllRavens());
+        }
         if(PlayerPrefs.GetInt(PlayerPrefsController.dayCount) == 10)
         {
             StartCoroutine(GameObject.Find("Raven Spawner").GetComponent<SpawnRavens>().SpawnAllRavens());
 
         }
-        // On a day-11 load the intro morning has already set endGameCalled and started the end
-        // screen, music and 0.15 speed cap, so this is skipped.
+        // Loading the scene on day 11 goes straight to the end screen and music, with the same
+        // 0.15 speed cap.
         if (PlayerPrefs.GetInt(PlayerPrefsController.dayCount) == 11 && !endGameCalled)
         {
             endGameCalled = true;
@@ -445,8 +472,8 @@ public class PostProcessTransition : MonoBehaviour
                 PlayerPrefsController.Save();
                 incremented = true;
 
-                // These scripted events are keyed to the stored day count. A scene load runs them
-                // too, through the intro morning.
+                // These scripted events are keyed to the stored day count. Start repeats the same
+                // checks, so loading the scene on one of these days replays its spawns.
                 if (PlayerPrefs.GetInt(PlayerPrefsController.dayCount) == 2)
                 {
                     Transform spawn = GameObject.Find("Crow Perch Position").GetComponent<Transform>();

@@ -70,7 +70,7 @@ public class CarryAndGardenTests : FarmTest
         Do("click Well", "wait 10");
         Assert.True(water.activeSelf);
         var plant = GameObject.FindGameObjectWithTag("Bucket1");
-        Assert.True(Until(() => God.dayCount == 2, 400));
+        Assert.True(Until(() => God.dayCount == 1, 400));
         Do("wait 1");
         Assert.Equal(1, plant.GetComponent<TomatoPlant>().phase);
         Assert.Equal(1, plant.GetComponent<Animator>().GetInteger("Phase"));

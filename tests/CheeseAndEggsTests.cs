@@ -54,7 +54,7 @@ public class CheeseAndEggsTests : FarmTest
         Assert.Equal(2, Pot.GetComponent<Animator>().GetInteger("Phase"));
         Assert.True(Until(() => !GameObject.Find("Fire").GetComponent<Light>().enabled, 10));
 
-        Assert.True(Until(() => God.dayCount == 2, 400));
+        Assert.True(Until(() => God.dayCount == 1, 400));
         Start();
         Assert.True(Until(() => Cheeses == 1, 2));
     }
@@ -106,7 +106,7 @@ public class CheeseAndEggsTests : FarmTest
         Assert.True(HenHouse.GetComponent<Animator>().GetBool("Open"));
         Assert.True(Until(() => NightTimeSetter.GetGoatBedTime(), 300));
         Assert.True(Until(() => HensOut == 0, 20));
-        Assert.True(Until(() => God.dayCount == 2, 120));
+        Assert.True(Until(() => God.dayCount == 1, 120));
         Assert.True(Until(() => HensOut == 3, 10));
     }
 
@@ -118,7 +118,7 @@ public class CheeseAndEggsTests : FarmTest
         Assert.True(Until(() => ChickenHouse.GetOpen(), 15));
         Do("click Chicken House");
         Assert.True(Until(() => !ChickenHouse.GetOpen(), 5));
-        Assert.True(Until(() => God.dayCount == 2, 400));
+        Assert.True(Until(() => God.dayCount == 1, 400));
         Do("wait 10");
         Assert.Equal(0, HensOut);
         Do("click 0 0", "wait 12", "click Chicken House");
@@ -148,7 +148,7 @@ public class CheeseAndEggsTests : FarmTest
         Assert.True(HenHouse.hasEggs);
         Assert.False(Basket.hasEggs);
 
-        Start(6);
+        Start(7);
         Do("wait 1");
         Assert.Equal(7, God.dayCount);
         Assert.False(HenHouse.hasEggs);
@@ -160,7 +160,7 @@ public class CheeseAndEggsTests : FarmTest
     [Fact]
     public void EggsEatenInTheHouseKeepThePlayerFromSlowingNextMorning()
     {
-        Start();
+        Start(1);
         CollectEggs();
         var smoke = GameObject.Find("House Smoke").GetComponent<ParticleSystem>();
         Do("click House");

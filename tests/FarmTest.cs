@@ -26,7 +26,7 @@ public abstract class FarmTest : IDisposable
         File.Delete(prefs);
     }
 
-    /// <summary>Starts the farm as the start does; with a day, on a save that ended that day.</summary>
+    /// <summary>Starts the farm as the start does; with a day, on a save of that day.</summary>
     protected static void Start(int savedDay = -1)
     {
         if (savedDay >= 0)

@@ -13,7 +13,7 @@ public class MerchantTests : FarmTest
     static Letters Letters { get { return GameObject.FindGameObjectWithTag("Letter Canvas").GetComponent<Letters>(); } }
     static bool Showing(int letter) { return Letters.letters[letter].activeSelf; }
 
-    /// <summary>A save ending on that day, with these keys besides.</summary>
+    /// <summary>A save of that day, with these keys besides.</summary>
     static void StartSaved(int day, params (string key, int value)[] keys)
     {
         Host.Reset();
@@ -34,7 +34,7 @@ public class MerchantTests : FarmTest
     [Fact]
     public void OnAVisitDayTheMerchantWalksToTheGateWaitsAndWalksOnOnce()
     {
-        Start(2);
+        Start(3);
         Assert.Equal(3, God.dayCount);
         Assert.True(Until(() => Merchant.activeSelf, 60));
         Assert.True(Until(() => Vector3.Distance(Merchant.transform.position, new Vector3(0, 0, -7.5f)) < 0.1f, 20));
@@ -51,7 +51,7 @@ public class MerchantTests : FarmTest
     [Fact]
     public void OnOtherDaysTheMerchantStaysAway()
     {
-        Start(5);
+        Start(6);
         Assert.Equal(6, God.dayCount);
         Assert.True(Until(() => Merchant.activeSelf || !Sun.day, 300));
         Assert.False(Merchant.activeSelf);
@@ -60,7 +60,7 @@ public class MerchantTests : FarmTest
     [Fact]
     public void AClickOnTheMerchantOpensTheGateAndHisBubblesWhichHoldHimUntilThePlayerWalksOff()
     {
-        Start(2);
+        Start(3);
         Assert.True(Until(() => Merchant.activeSelf, 60));
         Do("wait 13", "click The Entertainer", "wait 8");
         Assert.True(Named("Gate").GetComponent<Animator>().GetBool("Open"));
@@ -79,7 +79,7 @@ public class MerchantTests : FarmTest
     [Fact]
     public void TheSellCheeseButtonPaysOneCheeseForHayOrAGoatAndRefusesWithoutCheese()
     {
-        StartSaved(2, (PlayerPrefsController.cheeseCount, 2));
+        StartSaved(3, (PlayerPrefsController.cheeseCount, 2));
         Shopping();
         int hay = Count("Hay"), goats = Count("Goat");
         Assert.Equal(2, Count("Cheese"));
@@ -104,7 +104,7 @@ public class MerchantTests : FarmTest
     [Fact]
     public void TheSellGoatButtonWarnsThenTradesAGoatForFourBalesButNeverTheLastGoat()
     {
-        Start(2);
+        Start(3);
         Shopping();
         int hay = Count("Hay");
         Assert.Equal(2, Count("Goat"));
@@ -125,7 +125,7 @@ public class MerchantTests : FarmTest
     [Fact]
     public void OnDayTenTheMerchantHasNothingToTrade()
     {
-        StartSaved(9, (PlayerPrefsController.cheeseCount, 1));
+        StartSaved(10, (PlayerPrefsController.cheeseCount, 1));
         Assert.Equal(10, God.dayCount);
         Assert.True(Until(() => Merchant.activeSelf, 80));
         Assert.Equal(1f, Merchant.GetComponent<UnityEngine.AI.NavMeshAgent>().speed);
@@ -143,14 +143,15 @@ public class MerchantTests : FarmTest
     [Fact]
     public void TheMerchantsLetterIsTakenOnceReadFromThePlayerAndKeptInTheSave()
     {
-        Start(2);
+        Start();
+        Assert.Equal(0, God.dayCount);
         // No letter yet: the player's bubble has no read-letter button.
         Do("click Player", "wait 0.5");
         Assert.True(Up("Call Goats Bubble") && !Up("Read Letter Bubble"));
         Shopping();
-        Assert.Equal(3, Shop.letterToDeliver);
+        Assert.Equal(0, Shop.letterToDeliver);
         Do("click Take Letter Button", "wait 0.5");
-        Assert.Equal(new[] { 3 }, Letters.collectedLetters);
+        Assert.Equal(new[] { 0 }, Letters.collectedLetters);
         Assert.Equal(1, God.letters);
         Assert.True(God.hasLetter);
         Assert.False(Up("Merchant Letter Bubble"));
@@ -161,7 +162,7 @@ public class MerchantTests : FarmTest
 
         Do("click 0 -2", "wait 2", "click Player", "wait 0.5", "click Read Letter Button", "wait 2");
         Assert.True(Letters.GetComponent<CanvasGroup>().alpha > 0.99f);
-        Assert.True(Showing(3));
+        Assert.True(Showing(0));
         Assert.True(God.interacting);
         Do("click Quit Button", "wait 2");
         Assert.Equal(0f, Letters.GetComponent<CanvasGroup>().alpha, 2);
@@ -171,14 +172,15 @@ public class MerchantTests : FarmTest
         Assert.True(Until(() => Sun.day, 300));
         Do("wait 6");
         Start();
-        Assert.Equal(new[] { 3 }, Letters.collectedLetters);
+        Assert.Equal(1, God.dayCount);
+        Assert.Equal(new[] { 0 }, Letters.collectedLetters);
         Assert.True(God.hasLetter);
     }
 
     [Fact]
     public void TheLettersBrowserOpensOnTheNewestAndPagesThroughTheCollectedOrder()
     {
-        StartSaved(3, (PlayerPrefsController.lettersCount, 3), (PlayerPrefsController.lettersArray[0], 1),
+        StartSaved(4, (PlayerPrefsController.lettersCount, 3), (PlayerPrefsController.lettersArray[0], 1),
             (PlayerPrefsController.lettersArray[1], 2), (PlayerPrefsController.lettersArray[2], 4));
         // Quit is ignored while the browser fades in.
         Do("click Player", "wait 0.5", "click Read Letter Button", "click Quit Button", "wait 2");

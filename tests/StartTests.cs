@@ -7,17 +7,17 @@ public class StartTests : FarmTest
     static int Count(string tag) { return GameObject.FindGameObjectsWithTag(tag).Length; }
 
     [Fact]
-    public void StartRunsTheIntroMorningWithTheSavedFarm()
+    public void AFirstStartPlaysDayZero()
     {
         Start();
         var music = Get<MusicControl>("Music");
         Assert.True(Sun.day);
-        Assert.Equal(1, God.dayCount);
-        Assert.True(Until(() => music.draftSource.isPlaying, 1));
+        Assert.Equal(0, God.dayCount);
         Assert.True(Until(() => Count("Goat") == 2 && Count("Hay") == 2, 5));
         Assert.True(music.generalAmbient.isPlaying);
-        Host.Reset();
-        Assert.Equal(1, PlayerPrefs.GetInt(PlayerPrefsController.dayCount));
+        // Day 0 has no Draft in the mornings' fades: its own cue comes once, 80 + 15 s in.
+        Assert.False(Until(() => music.draftSource.isPlaying, 90));
+        Assert.True(Until(() => music.draftSource.isPlaying, 10));
     }
 
     [Fact]
@@ -53,9 +53,9 @@ public class StartTests : FarmTest
         Assert.False(God.hasBucket);
         Assert.Null(GameObject.Find("Milk Bucket").transform.parent);
         Assert.True(Until(() => Sun.day, 60));
-        Assert.Equal(2, God.dayCount);
-        Assert.Equal(2, PlayerPrefs.GetInt(PlayerPrefsController.dayCount));
-        Assert.Equal(1.98f, Player.GetComponent<UnityEngine.AI.NavMeshAgent>().speed, 3);
+        Assert.Equal(1, God.dayCount);
+        Assert.Equal(1, PlayerPrefs.GetInt(PlayerPrefsController.dayCount));
+        Assert.Equal(2f, Player.GetComponent<UnityEngine.AI.NavMeshAgent>().speed, 3);
         Assert.True(Until(() => !goats[0].GetComponent<Goat>().disabled && !goats[1].GetComponent<Goat>().disabled, 20));
     }
 
@@ -74,12 +74,11 @@ public class StartTests : FarmTest
         PlayerPrefs.SetFloat(PlayerPrefsController.playerMoveSpeed, 1.5f);
         PlayerPrefs.Save();
         Start();
-        Assert.Equal(3, God.dayCount);
-        Assert.Equal(1.48f, Player.GetComponent<UnityEngine.AI.NavMeshAgent>().speed, 3);
+        Assert.Equal(2, God.dayCount);
+        Assert.Equal(1.5f, Player.GetComponent<UnityEngine.AI.NavMeshAgent>().speed, 3);
         Assert.True(Until(() => Count("Goat") == 3 && Count("Hay") == 1 && Count("Cheese") == 2, 5));
         Assert.Equal(1, Get<GraveDigger>("Graves").graveCount);
         Assert.Equal(new[] { 0, 1 }, GameObject.FindGameObjectWithTag("Letter Canvas").GetComponent<Letters>().collectedLetters);
         Assert.True(God.hasLetter);
-        Assert.NotNull(GameObject.Find("Dead Song Bird(Clone)"));
     }
 }

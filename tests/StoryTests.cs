@@ -15,7 +15,7 @@ public class StoryTests : FarmTest
     [Fact]
     public void EachStoryDayBringsItsBirdsOnceAndFromDayNineTheGoatsStarve()
     {
-        Start(1);
+        Start(2);
         Do("wait 2");
         var crow = Assert.Single(Tagged("Crow")).GetComponent<SingleCrow>();
         Assert.True(crow.sitting);
@@ -23,15 +23,15 @@ public class StoryTests : FarmTest
         Assert.False(crow.sitting);
         Assert.True(Until(() => crow == null, 60));
 
-        Start(2);
+        Start(3);
         Do("wait 1");
         Assert.NotNull(GameObject.Find("Dead Song Bird(Clone)"));
 
-        Start(7);
+        Start(8);
         Do("wait 1");
         Assert.Equal(3, Tagged("Crow").Length);
 
-        Start(8);
+        Start(9);
         Do("wait 3");
         Assert.Equal(6, Tagged("Crow").Length);
         Assert.NotEmpty(Goats);
@@ -44,6 +44,7 @@ public class StoryTests : FarmTest
     public void DayFourBangsAndSendsFourGhostGoatsAfterGoatBedtimeThatLeaveByMorning()
     {
         Start(3);
+        Assert.True(Until(() => God.dayCount == 4, 400));
         Assert.True(Get<AudioSource>("Bang bang").isPlaying);
         Do("wait 250");
         Assert.Empty(Tagged("Ghost Goat"));
@@ -58,7 +59,7 @@ public class StoryTests : FarmTest
     [Fact]
     public void DayTenBringsThePlagueThePowerCutTheLastVisitAndItsMusicAndLight()
     {
-        Start(9);
+        Start(10);
         Do("wait 3");
         Assert.Equal(6, Tagged("Crow").Length);
         Assert.Equal("Hope", AudioMixerSnapshot.current.name);
@@ -71,6 +72,7 @@ public class StoryTests : FarmTest
         Assert.True(Until(() => Goats.All(g => g.dead), 30));
         Assert.Equal(2, Goats.Length);
         Do("wait 3");
+        Assert.Equal(2, Get<GoatSpawner>("Goat Spawner").deathCount);
         var merchant = GameObject.FindGameObjectWithTag("The Entertainer");
         Assert.NotNull(merchant);
         Assert.Equal(1f, merchant.GetComponent<NavMeshAgent>().speed);
@@ -84,7 +86,7 @@ public class StoryTests : FarmTest
     [Fact]
     public void DayElevenBrightensBringsTheFatherGoatStopsTheClockClearsTheSaveAndQuitsOnAKey()
     {
-        Start(10);
+        Start(11);
         Assert.True(Until(() => Transition.Timeofday > 0.9f, 40));
         var father = GameObject.Find("Father Goat");
         Assert.Equal(GameObject.Find("Goat Carpet").transform.position, father.transform.position);
@@ -106,7 +108,7 @@ public class StoryTests : FarmTest
     [Fact]
     public void TheEndWaitsItsFullTimeWhenThePlayerStaysOut()
     {
-        Start(10);
+        Start(11);
         Assert.True(Until(() => Sun.timeStopped, 200));
         Assert.InRange(Time.time, 125f, 140f);
     }
@@ -114,7 +116,7 @@ public class StoryTests : FarmTest
     [Fact]
     public void RavensOfDayTenFlyOffOnDayEleven()
     {
-        Start(9);
+        Start(10);
         Do("wait 3");
         var ravens = Tagged("Crow").Select(c => c.GetComponent<Ravens>()).ToArray();
         Assert.Equal(6, ravens.Length);
@@ -127,7 +129,7 @@ public class StoryTests : FarmTest
     [Fact]
     public void AroundTheFarmBirdsGoatsFootstepsLightMusicAndCameras()
     {
-        Start();
+        Start(1);
         Do("wait 2");
         Assert.Equal(Camera.main.transform.position, GameObject.Find("Second Camera").transform.position);
         Assert.Equal(16f, GameObject.Find("Second Camera").GetComponent<Camera>().orthographicSize);
@@ -163,7 +165,7 @@ public class StoryTests : FarmTest
     [Fact]
     public void SongBirdsStayAwayFromDaySix()
     {
-        Start(5);
+        Start(6);
         Do("wait 120");
         Assert.Empty(Tagged("Song Bird"));
     }
@@ -177,7 +179,7 @@ public class StoryTests : FarmTest
         Do("key H", "wait 2");
         Assert.True(Get<CanvasGroup>("Instructions").alpha <= 0f);
         var debug = GameObject.Find("Debug Panel").GetComponentsInChildren<UnityEngine.UI.Text>();
-        Assert.Equal("DAY:  1", debug[9].text);
+        Assert.Equal("DAY:  0", debug[9].text);
         Assert.Equal("MILK COLLECTED:  0", debug[1].text);
 
         var spawner = Get<GoatSpawner>("Goat Spawner");

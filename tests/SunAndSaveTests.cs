@@ -36,9 +36,9 @@ public class SunAndSaveTests : FarmTest
         }, 60));
         Assert.Equal(1, bedTimes);
         Assert.Equal(1, goatBedTimes);
-        Assert.Equal(2, God.dayCount);
+        Assert.Equal(1, God.dayCount);
         Do("wait 20");
-        Assert.Equal(2, God.dayCount);
+        Assert.Equal(1, God.dayCount);
         Assert.InRange(Sun.rotation, 0.05f, 0.2f);
     }
 
@@ -66,18 +66,5 @@ public class SunAndSaveTests : FarmTest
         Assert.Equal(0, PlayerPrefs.GetInt(PlayerPrefsController.graveCount));
         Assert.Equal(2, PlayerPrefs.GetInt(PlayerPrefsController.lettersCount));
         Assert.Equal(2, PlayerPrefs.GetInt(PlayerPrefsController.lettersArray[1]));
-    }
-
-    [Fact]
-    public void SaveInTheFirstSecondsLeavesTheSavedFarmAlone()
-    {
-        Host.Reset();
-        PlayerPrefs.SetInt(PlayerPrefsController.goatCount, 5);
-        PlayerPrefs.Save();
-        Start();
-        Host.Reset();
-        Assert.Equal(1, PlayerPrefs.GetInt(PlayerPrefsController.dayCount));
-        Assert.Equal(5, PlayerPrefs.GetInt(PlayerPrefsController.goatCount));
-        Assert.False(PlayerPrefs.HasKey(PlayerPrefsController.hayCount));
     }
 }
