@@ -157,6 +157,10 @@ public class GoatSpawner : MonoBehaviour
     }
     public void SpawnGoatFromHouse()
     {
+        if (goatArray.Length == 0)
+        {
+            goatArray = new GameObject[1];
+        }
         if (goatArray[0] != null)
         {
             i++;
@@ -325,7 +329,8 @@ public class GoatSpawner : MonoBehaviour
                 }
             }
         }
-        UpdateArray();
+        // As in DeleteThisGoat: rebuilt a frame later, once the destroyed goats are gone.
+        StartCoroutine(DelayedUpdateArray());
     }
 
     public void AliveGoatCounter()
@@ -339,8 +344,8 @@ public class GoatSpawner : MonoBehaviour
             return;
         }
         aliveGoats = 0;
-        // If slot 0 is empty, aliveGoats stays at 0.
-        if (goatArray[0] != null)
+        // With no goat, or slot 0 empty, aliveGoats stays at 0.
+        if (goatArray.Length > 0 && goatArray[0] != null)
         {
             for (int i = 0; i < goatArray.Length; i++)
             {

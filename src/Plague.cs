@@ -22,8 +22,6 @@ public class Plague : MonoBehaviour
     {
         yield return new WaitForSeconds(plagueDelay);
         GoatSpawner goatSpawner = GameObject.Find("Goat Spawner").GetComponent<GoatSpawner>();
-        // Rebuilt first, as GoatSpawner.Plague expects every entry to be a goat.
-        goatSpawner.UpdateArray();
         StartCoroutine(goatSpawner.Plague());
     }
 

@@ -29,7 +29,7 @@ public class SpawnSongBirds : MonoBehaviour
         while (PlayerPrefs.GetInt(PlayerPrefsController.dayCount) < 6)
         {
             yield return new WaitForSeconds(Random.Range(10f, 30f));
-            if (sunRotate.day)
+            if (sunRotate.day && PlayerPrefs.GetInt(PlayerPrefsController.dayCount) < 6)
             {
                 GameObject[] flyLocations = GameObject.FindGameObjectsWithTag("Bird Target");
                 Transform inLocation = flyLocations[Random.Range(0, flyLocations.Length)].transform;

@@ -182,6 +182,11 @@ public class GoatTests : FarmTest
         Assert.False(Up(goats[1], "Hunger Bubble"));
         GameObject.FindGameObjectWithTag("Hay Spawner").GetComponent<HaySpawner>().SpawnHay();
         Assert.True(Until(() => goats[0].hunger < 90, 12));
+        // The morning clears the dead goat away; the next comes once, and is saved.
+        Assert.True(Until(() => God.dayCount == 2, 900));
+        Do("wait 5");
+        Assert.Equal(2, God.dayCount);
+        Assert.Equal(2, PlayerPrefs.GetInt(PlayerPrefsController.dayCount));
     }
 
     [Fact]

@@ -123,6 +123,20 @@ public class MerchantTests : FarmTest
     }
 
     [Fact]
+    public void MorningsWithNoGoatLeftComeOnceAndAGoatBoughtThenComes()
+    {
+        StartSaved(3, (PlayerPrefsController.goatCount, 0), (PlayerPrefsController.cheeseCount, 1));
+        Assert.True(Until(() => God.dayCount == 5, 900));
+        Do("wait 5");
+        Assert.Equal(5, God.dayCount);
+        Assert.Equal(5, PlayerPrefs.GetInt(PlayerPrefsController.dayCount));
+        Do("click 0 0", "wait 12");
+        Shopping();
+        Do("click Goat Button", "wait 0.5", "click Goat Cheese Button", "wait 1");
+        Assert.Equal(1, Count("Goat"));
+    }
+
+    [Fact]
     public void OnDayTenTheMerchantHasNothingToTrade()
     {
         StartSaved(10, (PlayerPrefsController.cheeseCount, 1));

@@ -165,9 +165,9 @@ public class StoryTests : FarmTest
     [Fact]
     public void SongBirdsStayAwayFromDaySix()
     {
-        Start(6);
-        Do("wait 120");
-        Assert.Empty(Tagged("Song Bird"));
+        Start(5);
+        Assert.True(Until(() => God.dayCount == 6, 400));
+        Assert.False(Until(() => Tagged("Song Bird").Length > 0, 40));
     }
 
     [Fact]
