@@ -37,7 +37,6 @@ public class CarryAndGardenTests : FarmTest
 
         Do("click Egg basket", "wait 1");
         Assert.False(God.hasBasket || God.holding || InHand("Egg basket"));
-        Assert.False(Player.GetComponent<InteractionSystem>().inInteraction);
     }
 
     [Fact]

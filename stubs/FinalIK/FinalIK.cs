@@ -19,8 +19,6 @@ namespace RootMotion.FinalIK
     {
         public Transform target;
         public float positionWeight;
-        public float rotationWeight;
-        public Vector3 position;
     }
 
     [Serializable]
@@ -72,11 +70,6 @@ namespace RootMotion.FinalIK
         public string targetTag = "";
         public List<InteractionTrigger> triggersInRange = new List<InteractionTrigger>();
         InteractionObject[] held = new InteractionObject[9];
-
-        public bool inInteraction
-        {
-            get { foreach (var o in held) if (o != null) return true; return false; }
-        }
 
         public bool StartInteraction(FullBodyBipedEffector effector, InteractionObject interactionObject, bool interrupt)
         {

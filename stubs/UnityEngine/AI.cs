@@ -42,9 +42,6 @@ namespace UnityEngine.AI
             set { SetDestination(value); }
         }
 
-        public bool hasPath { get { return pathSet; } }
-        public bool pathPending { get { return false; } }
-        public bool isOnNavMesh { get { return enabled; } }
         public Vector3 steeringTarget { get { return pathSet ? destinationValue : position; } }
         public float remainingDistance { get { return pathSet ? Flat(destinationValue - position).magnitude : 0f; } }
 

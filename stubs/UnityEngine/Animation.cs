@@ -36,11 +36,7 @@ namespace UnityEngine
         public int GetInteger(string name) { return ints.TryGetValue(name, out var v) ? v : 0; }
         public void SetFloat(string name, float value) { floats[name] = value; }
         public float GetFloat(string name) { return floats.TryGetValue(name, out var v) ? v : 0f; }
-        // A trigger is a bool that stays set until reset (no state machine consumes it here).
-        public void SetTrigger(string name) { bools[name] = true; }
-        public void ResetTrigger(string name) { bools[name] = false; }
         public void SetLayerWeight(int layerIndex, float weight) { layerWeights[layerIndex] = weight; }
-        public float GetLayerWeight(int layerIndex) { return layerWeights.TryGetValue(layerIndex, out var v) ? v : (layerIndex == 0 ? 1f : 0f); }
         public void SetLookAtPosition(Vector3 lookAtPosition) { this.lookAtPosition = lookAtPosition; }
         public void SetLookAtWeight(float weight) { lookAtWeight = weight; }
 

@@ -19,22 +19,14 @@ namespace UnityEngine
         public float time;
 
         bool playing;
-        bool paused;
-        float oneShotLeft;
 
-        public bool isPlaying { get { return playing || oneShotLeft > 0f; } }
+        public bool isPlaying { get { return playing; } }
 
         float Length { get { return clip != null ? clip.length : 1f; } }
 
-        public void Play() { time = 0f; playing = true; paused = false; }
-        public void Stop() { time = 0f; playing = false; paused = false; oneShotLeft = 0f; }
-        public void Pause() { if (playing) { playing = false; paused = true; } }
-        public void UnPause() { if (paused) { playing = true; paused = false; } }
-        public void PlayOneShot(AudioClip oneShot) { PlayOneShot(oneShot, 1f); }
-        public void PlayOneShot(AudioClip oneShot, float volumeScale)
-        {
-            oneShotLeft = Mathf.Max(oneShotLeft, oneShot != null ? oneShot.length : 1f);
-        }
+        public void Play() { time = 0f; playing = true; }
+        public void Stop() { time = 0f; playing = false; }
+        public void Pause() { playing = false; }
 
         // A source on an object that comes into the scene plays its clip, if it has one and says so.
         protected internal override void OnAttached() { if (enabled && playOnAwake && clip != null) Play(); }
@@ -43,7 +35,6 @@ namespace UnityEngine
         protected internal override void EngineUpdate()
         {
             if (!enabled) return;
-            if (oneShotLeft > 0f) oneShotLeft -= Time.deltaTime;
             if (!playing) return;
             time += Time.deltaTime;
             if (time < Length) return;

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's physics and camera: box, sphere and capsule colliders as simple
 // volumes, Physics.Raycast (nearest hit, triggers included), OnTriggerEnter when a trigger starts to
 // overlap another collider and one of them has a Rigidbody, a Rigidbody that falls to the ground
-// (y = 0) when it is not kinematic, and an orthographic or perspective Camera.
+// (y = 0) when it is not kinematic, and an orthographic Camera.
 using System;
 using System.Collections.Generic;
 
@@ -40,7 +40,6 @@ namespace UnityEngine
         public Vector3 extents { get { return size * 0.5f; } }
         public Vector3 min { get { return center - extents; } }
         public Vector3 max { get { return center + extents; } }
-        public bool Contains(Vector3 p) { var a = min; var b = max; return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z; }
         public bool Intersects(Bounds o)
         {
             var a = min; var b = max; var c = o.min; var d = o.max;
@@ -187,8 +186,6 @@ namespace UnityEngine
         }
     }
 
-    public class MeshCollider : BoxCollider { }
-
     public class Rigidbody : Component
     {
         public bool isKinematic;
@@ -263,10 +260,6 @@ namespace UnityEngine
             return found;
         }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(new Ray(origin, direction), out hitInfo); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
-        {
-            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance);
-        }
 
         internal static bool RaySphere(Ray ray, Vector3 c, float r, out float distance, out Vector3 normal)
         {
@@ -320,7 +313,6 @@ namespace UnityEngine
     {
         public bool orthographic = true;
         public float orthographicSize = 5f;
-        public float fieldOfView = 60f;
 
         public static Camera main
         {
@@ -337,19 +329,11 @@ namespace UnityEngine
 
         public float aspect { get { return (float)Screen.width / Screen.height; } }
 
-        float HalfHeightAt(float distance)
-        {
-            return orthographic ? orthographicSize : distance * (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-        }
-
         public Ray ScreenPointToRay(Vector3 pos)
         {
             float nx = pos.x / Screen.width * 2 - 1, ny = pos.y / Screen.height * 2 - 1;
             var t = transform;
-            if (orthographic)
-                return new Ray(t.position + t.right * (nx * orthographicSize * aspect) + t.up * (ny * orthographicSize), t.forward);
-            float h = HalfHeightAt(1);
-            return new Ray(t.position, t.forward + t.right * (nx * h * aspect) + t.up * (ny * h));
+            return new Ray(t.position + t.right * (nx * orthographicSize * aspect) + t.up * (ny * orthographicSize), t.forward);
         }
 
         public Vector3 WorldToScreenPoint(Vector3 p)
@@ -357,7 +341,7 @@ namespace UnityEngine
             var t = transform;
             var v = p - t.position;
             float z = Vector3.Dot(v, t.forward);
-            float h = HalfHeightAt(z);
+            float h = orthographicSize;
             float nx = Vector3.Dot(v, t.right) / (h * aspect), ny = Vector3.Dot(v, t.up) / h;
             return new Vector3((nx + 1) * 0.5f * Screen.width, (ny + 1) * 0.5f * Screen.height, z);
         }

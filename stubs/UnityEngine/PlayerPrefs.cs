@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's PlayerPrefs: kept in memory, written to a text file by Save and
 // read from it on first use. The file is $FARM_PREFS, or playerprefs.txt beside the program. One
-// entry a line: type (i, f or s), key and value, tab-separated, with \ tab and line breaks escaped.
+// entry a line: type (i or f), key and value, tab-separated, with \ tab and line breaks escaped.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -35,19 +35,15 @@ namespace UnityEngine
         internal static void Reload() { prefs = null; }
 
         public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-        public static void DeleteKey(string key) { Prefs.Remove(key); }
         public static void DeleteAll() { Prefs.Clear(); }
 
         public static void SetInt(string key, int value) { Prefs[key] = value; }
         public static void SetFloat(string key, float value) { Prefs[key] = value; }
-        public static void SetString(string key, string value) { Prefs[key] = value ?? ""; }
 
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Prefs.TryGetValue(key, out var v) && v is int i ? i : defaultValue; }
         public static float GetFloat(string key) { return GetFloat(key, 0f); }
         public static float GetFloat(string key, float defaultValue) { return Prefs.TryGetValue(key, out var v) && v is float f ? f : defaultValue; }
-        public static string GetString(string key) { return GetString(key, ""); }
-        public static string GetString(string key, string defaultValue) { return Prefs.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
 
         public static void Save()
         {
@@ -56,8 +52,7 @@ namespace UnityEngine
             {
                 string type, value;
                 if (pair.Value is int i) { type = "i"; value = i.ToString(CultureInfo.InvariantCulture); }
-                else if (pair.Value is float f) { type = "f"; value = f.ToString("R", CultureInfo.InvariantCulture); }
-                else { type = "s"; value = (string)pair.Value; }
+                else { type = "f"; value = ((float)pair.Value).ToString("R", CultureInfo.InvariantCulture); }
                 text.Append(type).Append('\t').Append(Escape(pair.Key)).Append('\t').Append(Escape(value)).Append('\n');
             }
             string path = FilePath;
@@ -80,7 +75,6 @@ namespace UnityEngine
                 {
                     case "i": loaded[key] = int.Parse(value, CultureInfo.InvariantCulture); break;
                     case "f": loaded[key] = float.Parse(value, CultureInfo.InvariantCulture); break;
-                    case "s": loaded[key] = value; break;
                 }
             }
             return loaded;

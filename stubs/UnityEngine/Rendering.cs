@@ -21,7 +21,6 @@ namespace UnityEngine
         public Material(Shader shader) { this.shader = shader; }
 
         public void SetColor(string name, Color value) { colors[name] = value; }
-        public Color GetColor(string name) { return colors.TryGetValue(name, out var c) ? c : Color.white; }
         public void SetTextureOffset(string name, Vector2 value) { textureOffsets[name] = value; }
         public void SetTextureScale(string name, Vector2 value) { textureScales[name] = value; }
     }

@@ -8,8 +8,6 @@ namespace UnityEngine
     public class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 }
 
@@ -22,7 +20,6 @@ namespace UnityEngine.Events
         List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
     }
 }
@@ -37,10 +34,7 @@ namespace UnityEngine.UI
     using UnityEngine.Events;
     using UnityEngine.EventSystems;
 
-    public class Graphic : MonoBehaviour
-    {
-        public Color color = Color.white;
-    }
+    public class Graphic : MonoBehaviour { }
 
     public class MaskableGraphic : Graphic { }
 
