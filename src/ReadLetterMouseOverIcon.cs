@@ -11,7 +11,6 @@ public class ReadLetterMouseOverIcon : MonoBehaviour
     public GameObject IconObject;
     public AudioSource soundEffect;
     public SpriteRenderer speachBubbleRenderer;
-    public float waitTime;
     private Vector3 lookDir;
     public BoxCollider iconCollider;
 

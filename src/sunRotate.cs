@@ -13,9 +13,10 @@ public class sunRotate : MonoBehaviour
     public float speed;
     public bool timeStopped;
     // Degrees per second for the rest of the night after Morning. NightTimeSetter's TriggerHouse
-    // acts 5 s after bedtime (rotation 0.5, at 300 degrees), so the last 60 degrees of the night
-    // must take longer than that: under 12 degrees a second.
-    public float nightSpeed = 10f;
+    // acts 5 s after bedtime (rotation 0.5, at 300 degrees), and the morning check fires at rotation
+    // 0.1 (about 348.5 degrees), so those 48.5 degrees must take longer than 5 s: under 9.7 degrees
+    // a second. At 9 they take about 5.4 s.
+    public float nightSpeed = 9f;
 
     private float angle;
     private bool toMorning;

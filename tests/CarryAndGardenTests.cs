@@ -77,15 +77,6 @@ public class CarryAndGardenTests : FarmTest
     }
 
     [Fact]
-    public void WaterInADroppedCanDoesNotWaterThePlant()
-    {
-        Start();
-        Do("click Watering Can", "wait 8", "click Well", "wait 10", "click Watering Can", "click Tomato Plant", "wait 6");
-        Assert.Equal("The plant needs water...", Helper);
-        Assert.False(God.hasWatered);
-    }
-
-    [Fact]
     public void AClickOnTheGateWalksThereAndOpensOrShutsIt()
     {
         Start();

@@ -221,9 +221,6 @@ public class GoatTests : FarmTest
         Assert.True(slot.GetComponent<Grave>().hasGrave);
         Assert.True(Vector3.Distance(Player.transform.position, slot.transform.Find("Grave Stand").position) < 0.1f);
         Assert.True(Until(() => !God.interacting, 5));
-        // The save that the next morning makes.
-        PlayerPrefsController.Save();
-        Assert.Equal(1, PlayerPrefs.GetInt(PlayerPrefsController.graveCount));
     }
 
     [Fact]

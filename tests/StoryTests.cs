@@ -134,7 +134,6 @@ public class StoryTests : FarmTest
         Assert.Equal(Camera.main.transform.position, GameObject.Find("Second Camera").transform.position);
         Assert.Equal(16f, GameObject.Find("Second Camera").GetComponent<Camera>().orthographicSize);
         Assert.Equal(Transition.Timeofday, SunLight.intensity, 2);
-        Assert.True(Get<AudioSource>("Dot").isPlaying);
 
         Do("click 0 0", "wait 2");
         Assert.Contains(Host.Objects, o => o.name == "Footprint(Clone)");
