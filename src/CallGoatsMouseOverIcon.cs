@@ -65,6 +65,7 @@ public class CallGoatsMouseOverIcon : MonoBehaviour {
         // String names are used because StopCoroutine by name only stops coroutines started by
         // name.
         StopCoroutine("IconOff");
+        StopCoroutine("SpeachTimer");
         StartCoroutine("IconOn");
 
 
@@ -109,7 +110,7 @@ public class CallGoatsMouseOverIcon : MonoBehaviour {
         // Bubble closes itself three seconds after opening unless closed sooner.
         yield return new WaitForSeconds(3f);
 
-        StartCoroutine(IconOff());
+        StartCoroutine("IconOff");
 
     }
 

@@ -42,7 +42,7 @@ public class Footstepsquad : MonoBehaviour
 		if (Physics.Raycast (rightFootFrontLocation.position, rightFootFrontLocation.forward, out hit))
         {
 			Instantiate (rightFootprint,hit.point+hit.normal*footPrintOffset,Quaternion.LookRotation(hit.normal,rightFootFrontLocation.up));
-            Instantiate(kickUpDust, hit.point + hit.normal * footPrintOffset, Quaternion.LookRotation(hit.normal, leftFootFrontLocation.up));
+            Instantiate(kickUpDust, hit.point + hit.normal * footPrintOffset, Quaternion.LookRotation(hit.normal, rightFootFrontLocation.up));
 		}
 	}
 	void LeftFootstepBack()
@@ -63,7 +63,7 @@ public class Footstepsquad : MonoBehaviour
 		if (Physics.Raycast (rightFootBackLocation.position, rightFootBackLocation.forward, out hit))
         {
 			Instantiate (rightFootprint,hit.point+hit.normal*footPrintOffset,Quaternion.LookRotation(hit.normal,rightFootBackLocation.up));
-            Instantiate(kickUpDust, hit.point + hit.normal * footPrintOffset, Quaternion.LookRotation(hit.normal, leftFootBackLocation.up));
+            Instantiate(kickUpDust, hit.point + hit.normal * footPrintOffset, Quaternion.LookRotation(hit.normal, rightFootBackLocation.up));
         }
 	}
 }

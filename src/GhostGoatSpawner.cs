@@ -23,7 +23,7 @@ public class GhostGoatSpawner : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		if (Input.GetKeyDown (KeyCode.K)) {
+		if (gameManager.cheatsOn && Input.GetKeyDown (KeyCode.K)) {
 			StartCoroutine(SpawnGoats());
 		}
 

@@ -342,7 +342,7 @@ public class Goat : MonoBehaviour
         if (haySpawner.hayArray[0] == null)
         {
             islooking = true;
-            while (islooking)
+            while (haySpawner.hayArray[0] == null)
             {
                 yield return null;
 
@@ -908,8 +908,6 @@ public class Goat : MonoBehaviour
 
                 yield break;
             }
-
-            yield return null;
         }
 
         yield return null;
@@ -1073,6 +1071,8 @@ public class Goat : MonoBehaviour
 
         ik.solver.leftHandEffector.target = null;
 
+        ik.solver.rightHandEffector.target = null;
+
         ik.solver.leftHandEffector.positionWeight = 0;
 
         ik.solver.rightHandEffector.positionWeight = 0;
@@ -1177,8 +1177,6 @@ public class Goat : MonoBehaviour
 
                 yield break;
             }
-
-            yield return null;
         }
 
         StartCoroutine(SmoothRotation.SmoothRotate(playerTransform, closestTarget));
@@ -1356,7 +1354,7 @@ public class Goat : MonoBehaviour
             StartCoroutine(BreakOut());
         }
 
-        GetComponent<HungerMouseOverIcon>().IconOff();
+        StartCoroutine(GetComponent<HungerMouseOverIcon>().IconOff());
 
         called = false;
 

@@ -190,6 +190,21 @@ public class GoatTests : FarmTest
     }
 
     [Fact]
+    public void AGoatThatTurnsHungryWhileItLooksUpAtTheCallStillWaitsForHay()
+    {
+        Host.Reset();
+        PlayerPrefs.SetInt(PlayerPrefsController.hayCount, 0);
+        PlayerPrefs.Save();
+        var goat = StartWithGoats()[0];
+        goat.hunger = 88.5f;
+        Do("click Player", "wait 0.2", "click Call Goats Button", "wait 14");
+        Assert.True(goat.hungry);
+        Assert.Null(goat.GetComponent<LookAtIK>().solver.target);
+        GameObject.FindGameObjectWithTag("Hay Spawner").GetComponent<HaySpawner>().SpawnHay();
+        Assert.True(Until(() => goat.hunger < 90, 12));
+    }
+
+    [Fact]
     public void TheLastGoatCannotDie()
     {
         Host.Reset();
