@@ -44,7 +44,6 @@ public class EggBasket : MonoBehaviour {
 			if (Input.GetMouseButtonDown (0)) {
 				yield break;
 			}
-			yield return null;
 		}
 
 		// interacting stays true for 0.5 s while the left hand reaches for the basket.

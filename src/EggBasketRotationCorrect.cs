@@ -5,7 +5,7 @@ public class EggBasketRotationCorrect : MonoBehaviour {
 	[SerializeField]private Vector3 rotation;
 	// Use this for initialization
 	void Start () {
-		rotation = new Vector3 (0, 70, transform.rotation.z);
+		rotation = new Vector3 (0, 70, transform.rotation.eulerAngles.z);
 		
 	}
 	

@@ -118,7 +118,7 @@ public class EggButtonIcon : MonoBehaviour {
 
 			else {
 				GameObject.Find("Non successful click").GetComponent<AudioSource>().Play();
-				StartCoroutine(helperText.ShowHelpText("No eggs to collect"));
+				StartCoroutine(helperText.ShowHelpText(chickenHouse.hasEggs ? "Need something to carry the eggs in..." : "No eggs to collect"));
 			}
 		}
 

@@ -44,13 +44,13 @@ public class InteractionControl : MonoBehaviour
     public IEnumerator Interact(GameObject interactObject)
     {
         int closestTriggerIndex = interactionSystem.GetClosestTriggerIndex();
-        // When out of range the player turns toward the object, but execution still reaches the
-        // trigger call below.
+        // When out of range the player only turns toward the object; nothing is picked up.
         if (closestTriggerIndex == -1)
         {
             Debug.Log(string.Empty);
             StartCoroutine(agentRotateTowards.RotateTowards(interactObject.transform));
             yield return null;
+            yield break;
         }
         interactionSystem.TriggerInteraction(closestTriggerIndex, false);
         gameManager.holding = true;
@@ -66,11 +66,15 @@ public class InteractionControl : MonoBehaviour
         // Result is discarded.
         interactObject.GetComponentInChildren<InteractionTrigger>();
         int closestTriggerIndex = interactionSystem.GetClosestTriggerIndex();
-        // Polls every frame until a trigger comes in range, and never ends if none does.
+        // Polls every frame until a trigger comes in range; a left click on the way gives it up.
         while (closestTriggerIndex == -1)
         {
             closestTriggerIndex = interactionSystem.GetClosestTriggerIndex();
             yield return null;
+            if (Input.GetMouseButtonDown(0))
+            {
+                yield break;
+            }
         }
         StartCoroutine(Interact(interactObject));
     }

@@ -125,8 +125,8 @@ public class Letters : MonoBehaviour
 
         Clear();
         // An empty collection makes this index -1 and throws.
-        selector = collectedLetters[(collectedLetters.Length - 1)];
-        letters[selector].transform.gameObject.SetActive(true);
+        selector = collectedLetters.Length - 1;
+        letters[collectedLetters[selector]].transform.gameObject.SetActive(true);
         if (selector <= 0)
         {
             leftButton.interactable = false;

@@ -94,6 +94,9 @@ public class MakeCheeseMouseOverIcon : MonoBehaviour
         // Cleared first so the IconOn loop exits on its next check.
         iconOn = false;
         yield return new WaitForSeconds(0.1f);
+        // A Speach within the wait has shown the bubble again, so it stays.
+        if (iconOn)
+            yield break;
         StartCoroutine(helperText.HideHelpText(false));
         speachBubbleRenderer.enabled = false;
         // Relies on MakeCheeseButtonIcon.Start having set spriteRenderer.

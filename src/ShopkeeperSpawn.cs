@@ -141,7 +141,7 @@ public class ShopkeeperSpawn : MonoBehaviour
         Vector3 TargetWaypoint = wayPoint3.transform.position;
 
         // Of the two exits, leaves by whichever is nearer to where the merchant starts.
-        if (Vector3.Distance(shopkeeper.transform.position, wayPoint1.transform.position) > Vector3.Distance(shopkeeper.transform.position, TargetWaypoint))
+        if (Vector3.Distance(shopkeeper.transform.position, wayPoint1.transform.position) < Vector3.Distance(shopkeeper.transform.position, TargetWaypoint))
         {
             TargetWaypoint = wayPoint1.transform.position;
         }

@@ -57,6 +57,10 @@ public class Shrine : MonoBehaviour
         while (Vector3.Distance(prayTransform.position, playerTransform.position) > 0.25f)
         {
             yield return null;
+            if (Input.GetMouseButtonDown(0))
+            {
+                yield break;
+            }
         }
 
         StartCoroutine(SmoothRotation.SmoothRotate(playerTransform, prayTransform));

@@ -135,6 +135,7 @@ public class SongBird : MonoBehaviour
             yield return null;
         }
 
+        Destroy(GetComponentInChildren<SkinnedMeshRenderer>().material);
         Destroy(this.gameObject);
     }
 

@@ -147,4 +147,12 @@ public class CarryAndGardenTests : FarmTest
         Assert.Equal(0, Ik.solver.rightHandEffector.positionWeight);
         Assert.True(Vector3.Distance(Player.transform.position, shrine.prayTransform.position) < 0.5f);
     }
+
+    [Fact]
+    public void AClickOnTheWayGivesThePrayerUpThoughThePlayerLaterPassesTheSpot()
+    {
+        Start();
+        Do("click Shrine", "wait 1", "click -8 0", "wait 8", "click -4 10.5", "wait 12");
+        Assert.False(Item("Shrine").GetComponent<Animator>().GetBool("Open") || God.interacting);
+    }
 }

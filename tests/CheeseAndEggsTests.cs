@@ -137,13 +137,13 @@ public class CheeseAndEggsTests : FarmTest
     }
 
     [Fact]
-    public void WithoutTheBasketOrFromDaySevenThereAreNoEggsToCollect()
+    public void WithoutTheBasketTheEggsStayAndFromDaySevenThereAreNone()
     {
         Start();
         Do("click Chicken House");
         Assert.True(Until(() => HenHouse.GetComponent<CollectEggsMouseOverIcon>().speachBubbleRenderer.enabled, 15));
         Do("click Collect Eggs Button");
-        Assert.Equal("No eggs to collect", Text);
+        Assert.Equal("Need something to carry the eggs in...", Text);
         Assert.True(Get<AudioSource>("Non successful click").isPlaying);
         Assert.True(HenHouse.hasEggs);
         Assert.False(Basket.hasEggs);
@@ -155,6 +155,15 @@ public class CheeseAndEggsTests : FarmTest
         Do("click Chicken House");
         Assert.True(Until(() => Text == "No eggs today...", 15));
         Assert.False(HenHouse.GetComponent<CollectEggsMouseOverIcon>().speachBubbleRenderer.enabled);
+    }
+
+    [Fact]
+    public void AClickOnTheWayCancelsTheBasketPickUp()
+    {
+        Start();
+        Do("click Egg basket", "wait 0.5", "click 7.5 -0.8", "wait 15");
+        Assert.False(God.hasBasket || God.holding);
+        Assert.Null(Basket.transform.parent);
     }
 
     [Fact]

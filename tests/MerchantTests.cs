@@ -41,9 +41,8 @@ public class MerchantTests : FarmTest
         float arrived = Time.time;
         Assert.True(Until(() => !Merchant.activeSelf, 60));
         Assert.InRange(Time.time - arrived, 36f, 40f);
-        // He leaves by the exit farther from where he set off, as BeginWalk's test picks it (its
-        // comment says nearer): from Merchant Start he walks on to Merchant End.
-        Assert.True(Vector3.Distance(Merchant.transform.position, new Vector3(16, 0, -8)) < 0.2f);
+        // He leaves by the exit nearer to where he set off: from Merchant Start, back to it.
+        Assert.True(Vector3.Distance(Merchant.transform.position, new Vector3(-16, 0, -8)) < 0.2f);
         Assert.True(Until(() => Merchant.activeSelf || !Sun.day, 300));
         Assert.False(Merchant.activeSelf);
     }
