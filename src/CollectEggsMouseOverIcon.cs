@@ -61,7 +61,7 @@ public class CollectEggsMouseOverIcon : MonoBehaviour
     }
 
     /// <summary>
-    /// Also hides the egg button's "No eggs to collect" text, which stays up until hidden.
+    /// Also hides the egg button's refusal text, which stays up until hidden.
     /// </summary>
     public IEnumerator IconOff()
     {
