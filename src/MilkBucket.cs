@@ -43,7 +43,6 @@ public class MilkBucket : MonoBehaviour
             {
                 yield break;
             }
-            yield return null;
         }
 
         // interacting stays true for 0.5 s while the right hand reaches for the bucket.

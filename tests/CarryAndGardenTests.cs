@@ -43,9 +43,11 @@ public class CarryAndGardenTests : FarmTest
     public void AClickOnTheWayCancelsThePickUp()
     {
         Start();
-        Do("click Milk Bucket", "wait 0.5", "click -8 0", "wait 8");
+        Do("click Milk Bucket", "wait 0.5", "click -8 0", "wait 8.03");
         Assert.False(God.hasBucket || God.holding || InHand("Milk Bucket"));
         Assert.True(Vector3.Distance(Player.transform.position, new Vector3(-8, 0, 0)) < 0.5f);
+        Do("click -6 10", "wait 8");
+        Assert.False(God.hasBucket || God.holding || InHand("Milk Bucket"));
     }
 
     [Fact]
