@@ -43,9 +43,11 @@ public class CarryAndGardenTests : FarmTest
     public void AClickOnTheWayCancelsThePickUp()
     {
         Start();
-        Do("click Milk Bucket", "wait 0.5", "click -8 0", "wait 8");
+        Do("click Milk Bucket", "wait 0.5", "click -8 0", "wait 8.03");
         Assert.False(God.hasBucket || God.holding || InHand("Milk Bucket"));
         Assert.True(Vector3.Distance(Player.transform.position, new Vector3(-8, 0, 0)) < 0.5f);
+        Do("click -6 10", "wait 8");
+        Assert.False(God.hasBucket || God.holding || InHand("Milk Bucket"));
     }
 
     [Fact]
@@ -146,5 +148,13 @@ public class CarryAndGardenTests : FarmTest
         Assert.Null(Ik.solver.rightHandEffector.target);
         Assert.Equal(0, Ik.solver.rightHandEffector.positionWeight);
         Assert.True(Vector3.Distance(Player.transform.position, shrine.prayTransform.position) < 0.5f);
+    }
+
+    [Fact]
+    public void AClickOnTheWayGivesThePrayerUpThoughThePlayerLaterPassesTheSpot()
+    {
+        Start();
+        Do("click Shrine", "wait 1", "click -8 0", "wait 8", "click -4 10.5", "wait 12");
+        Assert.False(Item("Shrine").GetComponent<Animator>().GetBool("Open") || God.interacting);
     }
 }
