@@ -170,7 +170,9 @@ public class GameManager : MonoBehaviour {
                 }
                 else {
                     // Clicking anywhere else cancels a pending walk to the house, so WalkToHouse
-                    // stops before the door sequence.
+                    // stops before the door sequence. A click on the house gets the flag back below,
+                    // for WalkToHouse's own cancel.
+                    bool houseWalkPending = walkingToHouse;
                     if(walkingToHouse) { walkingToHouse = false; }                                                              // Force the boolean if the player changes their mind about going to the house
                                                                                                                                 // Below is just a bunch of raycasting to identify what interactive object the player has clicked on!
                                                                                                                                 // These are different interactions, there are lots!
@@ -189,6 +191,7 @@ public class GameManager : MonoBehaviour {
                             successfulClick.Play();
                         }
                         else if (hit.transform.CompareTag("House")) {
+                            walkingToHouse = houseWalkPending;
                             HouseClick();
                             successfulClick.Play();
                         }
@@ -368,8 +371,10 @@ public class GameManager : MonoBehaviour {
                 // eggs can be eaten inside.
                 if(hasBasket == false) { StartCoroutine(DelayeDropObjects()); }
                 // The player must come within 0.5 units of the entry point before the door
-                // sequence starts.
+                // sequence starts. A click that clears walkingToHouse on the way ends the walk here;
+                // at bedtime the night's own call clears it too, and the walk home goes on.
                 while (Vector3.Distance(playerTransform.position, houseEntryTransform.position) > 0.5) {
+                    if (!walkingToHouse && !NightTimeSetter.GetBedTime()) { yield break; }
                     yield return null;
                 }
                 if (interacting == false) { interacting = true; }
@@ -498,6 +503,7 @@ public class GameManager : MonoBehaviour {
     }
 
     public void ExitHouse() {
+        interacting = true;
         StartCoroutine(WalkToDoor(houseOpenDoorTransform, 2, 2.5f));
         StartCoroutine(WindowLightsOff());
     }
@@ -514,9 +520,10 @@ public class GameManager : MonoBehaviour {
         playerAgent.updateRotation = false;
         StartCoroutine(IkBlend(doorHandle, 2, ik.solver.rightHandEffector, ik.solver.rightArmChain, true, 2f));
         float lerpValue = 0;
-        while (playerTransform.localEulerAngles != targetTransform.localEulerAngles) {
+        while (lerpValue < 1 && playerTransform.localEulerAngles != targetTransform.localEulerAngles) {
             lerpValue += speed * Time.deltaTime;
             playerTransform.localEulerAngles = Vector3.Lerp(playerTransform.localEulerAngles, targetTransform.localEulerAngles, lerpValue);
+            yield return null;
         }
         GameObject.Find("Door Open").GetComponent<AudioSource>().Play();
         houseAnimator.SetBool("Open Door", true);

@@ -41,6 +41,17 @@ public class StartTests : FarmTest
     }
 
     [Fact]
+    public void AClickElsewhereOrASecondClickOnTheHouseCallsOffTheWalkIn()
+    {
+        Start();
+        Do("click House", "wait 0.3", "click 0 0", "wait 3", "click -10 7.8", "wait 12");
+        Assert.False(God.inHouse);
+        Do("click -6 4", "wait 4", "click House", "wait 0.3", "click House", "wait 12");
+        Assert.False(God.inHouse);
+        Assert.False(God.windows.activeSelf);
+    }
+
+    [Fact]
     public void NightSendsGoatsAndPlayerHomeAndTheMorningComesSaved()
     {
         Start();
