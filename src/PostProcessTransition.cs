@@ -209,7 +209,7 @@ public class PostProcessTransition : MonoBehaviour
         
             // Both checks run on every frame the rotation stays in range. The transitions' own
             // called and intro guards, plus lerping, keep a fade in progress from being restarted.
-            // NightDayTransition sets lerping only after a one-frame wait.
+            // NightDayTransition sets lerping before its one-frame wait.
             if (sunRotate.rotation > 0 && sunRotate.rotation < .1f && !lerping)
         {
             StartCoroutine(NightDayTransition());
@@ -299,8 +299,8 @@ public class PostProcessTransition : MonoBehaviour
             Timeofday -= transitionSpeed * Time.deltaTime;
             // MasterTransition sets called after its one-frame wait and clears it when the fade
             // ends or is stopped. While called is false, this starts the effect fades and the sea
-            // music again.
-            if (called == false)
+            // music again, except on day 10 above 0.6, where MasterTransition starts nothing.
+            if (called == false && !(PlayerPrefs.GetInt(PlayerPrefsController.dayCount) == 10 && Timeofday > .6f))
             {
                 StartCoroutine(MasterTransition());
                 StartCoroutine(musicControl.SeaMaster());
@@ -329,6 +329,7 @@ public class PostProcessTransition : MonoBehaviour
 
         sunRotate.day = true;
         IncrementDayCounter();
+        lerping = true;
         yield return null;
 
         // Read after IncrementDayCounter and a frame's wait. From the seventh stored day the hen
@@ -506,11 +507,12 @@ public class PostProcessTransition : MonoBehaviour
                 }
                 // plagueCalled is shared with Update, which also starts the plague when
                 // gameManager.dayCount reaches 10. Whichever runs first starts PlagueDay10 and the
-                // other skips it. Only Update's path also starts the plague music.
+                // plague music, and the other skips them.
                 if (PlayerPrefs.GetInt(PlayerPrefsController.dayCount) == 10)
                 {
                     if (!plagueCalled)
                     {
+                        StartCoroutine(musicControl.Plague());
                         StartCoroutine(plague.PlagueDay10());
                         plagueCalled = true;
                     }
@@ -644,6 +646,17 @@ public class PostProcessTransition : MonoBehaviour
                 {
                     yield return null;
                 }
+            }
+            called = false;
+        }
+        else
+        {
+            // Paused: no effects start, but called is held until the fade ends, so the transition
+            // loops start no other MasterTransition and no other music.
+            called = true;
+            while (lerping)
+            {
+                yield return null;
             }
             called = false;
         }

@@ -114,6 +114,31 @@ public class StoryTests : FarmTest
     }
 
     [Fact]
+    public void DayTensMorningBringsThePlagueMusicAndFadesInOnce()
+    {
+        Start(9);
+        var music = Get<MusicControl>("Music");
+        Assert.True(Until(() => AudioMixerSnapshot.current == music.endGameAmbient, 400));
+        Assert.Equal(10, God.dayCount);
+        float light = Transition.Timeofday;
+        Do("wait 5");
+        // The fade climbs at the sun's speed over 25 a second.
+        Assert.InRange(Transition.Timeofday - light, Sun.speed / 25 * 4.5f, Sun.speed / 25 * 5.5f);
+    }
+
+    [Fact]
+    public void AfterAStoppedFadeTheEveningMusicStartsOnceAndPlaysOn()
+    {
+        Start();
+        var music = Get<MusicControl>("Music");
+        Do("wait 5", "key Y", "wait 1");
+        Assert.True(Transition.pauseLerping);
+        Assert.True(Until(() => music.seaMasterSource.isPlaying, 120));
+        Do("wait 0.5");
+        Assert.True(music.seaMasterSource.time > 0.4f);
+    }
+
+    [Fact]
     public void RavensOfDayTenFlyOffOnDayEleven()
     {
         Start(10);
