@@ -120,6 +120,9 @@ public class CallGoatsMouseOverIcon : MonoBehaviour {
         iconOn = false;
      // The 0.1 second delay lets a click finish before the button is hidden.
      yield return new WaitForSeconds(0.1f);
+        // A Speach within the wait has shown the bubble again, so it stays.
+        if (iconOn)
+            yield break;
 
        StartCoroutine( helperText.HideHelpText(false));
         speachBubbleRenderer.enabled = false;
