@@ -110,7 +110,7 @@ public class CallGoatsMouseOverIcon : MonoBehaviour {
         // Bubble closes itself three seconds after opening unless closed sooner.
         yield return new WaitForSeconds(3f);
 
-        StartCoroutine("IconOff");
+        StartCoroutine(IconOff());
 
     }
 
