@@ -19,7 +19,7 @@ public class ChickenSpawner : MonoBehaviour
         chickenArray = new GameObject[chickenCount];
         for (int i = 0; i < chickenCount; i++)
         {
-            chickenArray[i] = Instantiate(chicken, RandomSpot(), Quaternion.Euler(0, Random.Range(0f, 360f), 0)) as GameObject;
+            chickenArray[i] = Instantiate(chicken, RandomSpot(), Quaternion.Euler(0, Random.Range(0f, 360f), 0));
         }
     }
 

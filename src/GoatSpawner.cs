@@ -120,7 +120,7 @@ public class GoatSpawner : MonoBehaviour
         transform.rotation = Quaternion.Euler(0,rotationz, 0);
         if (i > 0)
         {
-            goatArray[i - 1] = Instantiate(goat, transform.position, transform.rotation) as GameObject;
+            goatArray[i - 1] = Instantiate(goat, transform.position, transform.rotation);
             if (PlayerPrefs.GetInt(PlayerPrefsController.dayCount) == 9 )
             {
                 // Goats spawned on day 9 are set to starve.
@@ -129,7 +129,7 @@ public class GoatSpawner : MonoBehaviour
         }
         else if (i == -1)
         {
-            goatArray[i + 1] = Instantiate(goat, transform.position, transform.rotation) as GameObject;
+            goatArray[i + 1] = Instantiate(goat, transform.position, transform.rotation);
             if (PlayerPrefs.GetInt(PlayerPrefsController.dayCount) == 9)
             {
                 goatArray[i + 1].GetComponent<Goat>().starve = true;
@@ -137,7 +137,7 @@ public class GoatSpawner : MonoBehaviour
         }
         else
         {
-            goatArray[i] = Instantiate(goat, transform.position, transform.rotation) as GameObject;
+            goatArray[i] = Instantiate(goat, transform.position, transform.rotation);
             if (PlayerPrefs.GetInt(PlayerPrefsController.dayCount) == 9)
             {
                 goatArray[i].GetComponent<Goat>().starve = true;
@@ -167,17 +167,17 @@ public class GoatSpawner : MonoBehaviour
         }
         if (i > 0)
         {
-            goatArray[i - 1] = Instantiate(goat, goatHouseTransform.position, goatHouseTransform.rotation) as GameObject;
+            goatArray[i - 1] = Instantiate(goat, goatHouseTransform.position, goatHouseTransform.rotation);
 
         }
         else if (i == -1)
         {
-            goatArray[i + 1] = Instantiate(goat, goatHouseTransform.position, goatHouseTransform.rotation) as GameObject;
+            goatArray[i + 1] = Instantiate(goat, goatHouseTransform.position, goatHouseTransform.rotation);
 
         }
         else
         {
-            goatArray[i] = Instantiate(goat, goatHouseTransform.position, goatHouseTransform.rotation) as GameObject;
+            goatArray[i] = Instantiate(goat, goatHouseTransform.position, goatHouseTransform.rotation);
         }
 
         UpdateArray();

@@ -35,7 +35,7 @@ public class SpawnSongBirds : MonoBehaviour
                 Transform inLocation = flyLocations[Random.Range(0, flyLocations.Length)].transform;
                 Transform outLocation = flyLocations[Random.Range(0, flyLocations.Length)].transform;
                 Transform perch = perches[Random.Range(0, perches.Length)];
-                GameObject bird = Instantiate(songBird, inLocation.position, inLocation.rotation) as GameObject;
+                GameObject bird = Instantiate(songBird, inLocation.position, inLocation.rotation);
                 StartCoroutine(bird.GetComponent<SongBird>().Fly(perch, outLocation, waitTime, speed));
             }
         }
