@@ -10,7 +10,7 @@ public class CameraMatch : MonoBehaviour {
         transform.rotation = Camera.main.transform.rotation;
         transform.localScale = Camera.main.transform.localScale;
 
-        GetComponent<Camera>().orthographicSize = Camera.main.GetComponent<Camera>().orthographicSize;
+        GetComponent<Camera>().orthographicSize = Camera.main.orthographicSize;
 	}
 	
 	void Update () {

@@ -23,7 +23,7 @@ public class EggBasket : MonoBehaviour {
 		interactioncControl = player.GetComponent<InteractionControl> ();
 		// Needs a child with an Eggs component and a MeshRenderer; the eggs stay hidden until
 		// CollectEggs.
-		eggsRenderer = GetComponentInChildren<Eggs> ().transform.gameObject.GetComponent<MeshRenderer> ();
+		eggsRenderer = GetComponentInChildren<Eggs> ().GetComponent<MeshRenderer> ();
 
 		eggsRenderer.enabled = false;
 

@@ -586,19 +586,19 @@ public class GameManager : MonoBehaviour {
     public IEnumerator DelayeDropObjects() {
         if (hasBasket) {
             if (walkingToHouse) { yield break; }
-            GameObject basketObject = GameObject.Find("Egg basket").gameObject;
+            GameObject basketObject = GameObject.Find("Egg basket");
             interactionControl.Drop(basketObject);
             StartCoroutine(basketObject.GetComponent<PickUp>().RemovePose());
             yield return null;
         }
         if (hasStick) {
-            GameObject stickObject = GameObject.Find("Stick").gameObject;
+            GameObject stickObject = GameObject.Find("Stick");
             interactionControl.Drop(stickObject);
             StartCoroutine(stickObject.GetComponent<PickUp>().RemovePose());
             yield return null; }
         if (hasBucket) { interactionControl.Drop(milkBucket); yield return null; }
         if (hasWateringCan) {
-            GameObject wateringCanObject = GameObject.Find("Watering Can").gameObject;
+            GameObject wateringCanObject = GameObject.Find("Watering Can");
             interactionControl.Drop(wateringCanObject);
             StartCoroutine(wateringCanObject.GetComponent<PickUp>().RemovePose()); }
     }

@@ -28,7 +28,7 @@ public class GhostGoat : MonoBehaviour {
         playerAgent = player.GetComponent<NavMeshAgent>();
         gameManager = GameObject.Find("God").GetComponent<GameManager>();
         playerTransform = player.GetComponent<Transform>();
-        ghostgoat = transform.gameObject;
+        ghostgoat = gameObject;
         navMeshAgent = GetComponent<NavMeshAgent>();
         // Each ghost goat walks toward a random point on the line x = -14, with z between -11 and
         // 19.

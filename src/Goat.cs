@@ -177,7 +177,7 @@ public class Goat : MonoBehaviour
 
         behaviour = this.GetComponent<BehaviorDesigner.Runtime.Behavior>();
 
-        goat = this.gameObject.transform.gameObject;
+        goat = this.gameObject;
 
         navMeshAgent = this.GetComponent<NavMeshAgent>();
 

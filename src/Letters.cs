@@ -126,7 +126,7 @@ public class Letters : MonoBehaviour
         Clear();
         // An empty collection makes this index -1 and throws.
         selector = collectedLetters.Length - 1;
-        letters[collectedLetters[selector]].transform.gameObject.SetActive(true);
+        letters[collectedLetters[selector]].SetActive(true);
         if (selector <= 0)
         {
             leftButton.interactable = false;
@@ -153,7 +153,7 @@ public class Letters : MonoBehaviour
     {
         for (int i = 0; i < letters.Length; i++)
         {
-            letters[i].transform.gameObject.SetActive(false);
+            letters[i].SetActive(false);
         }
     }
     /// <summary>
@@ -175,7 +175,7 @@ public class Letters : MonoBehaviour
             }
         }
         // selector is a position in collectedLetters, mapped here to a letter slot.
-        letters[collectedLetters[selector]].transform.gameObject.SetActive(true);
+        letters[collectedLetters[selector]].SetActive(true);
         if (selector <= 0)
         {
             if (leftButton.interactable)
@@ -207,7 +207,7 @@ public class Letters : MonoBehaviour
         {
             selector++;
         }
-        letters[collectedLetters[selector]].transform.gameObject.SetActive(true);
+        letters[collectedLetters[selector]].SetActive(true);
         if (selector <= 0)
         {
             if (leftButton.interactable)

@@ -82,7 +82,7 @@ public class PostProcessTransition : MonoBehaviour
         // Start needs scene objects named God, Rooster Sounds, Goat Spawner and Chicken House,
         // plus one tagged Player. If any is missing, Start throws at its lookup.
         gameManager = GameObject.Find("God").GetComponent<GameManager>();
-        plague = gameManager.transform.gameObject.GetComponent<Plague>();
+        plague = gameManager.GetComponent<Plague>();
 
         audioSource = GetComponent<AudioSource>();
 

@@ -146,7 +146,7 @@ public class SellGoatButtonIcons : MonoBehaviour
                 GameObject.Find("Successful click").GetComponent<AudioSource>().Play();
 
                 // Destroys whichever goat the tag lookup returns first, not a chosen one.
-                Destroy(GameObject.FindGameObjectWithTag("Goat").gameObject);
+                Destroy(GameObject.FindGameObjectWithTag("Goat"));
 
                 StartCoroutine(SpawnManyHays(numberOfBailsToSpawn));
 
