@@ -102,7 +102,7 @@ public class CheeseInteract : MonoBehaviour
         {
             milkPoured += gameManager.milkCollected;
             gameManager.milkCollected = 0;
-            GameObject.FindGameObjectWithTag("Milk Bucket").GetComponent<MilkBucket>().EmptyuBucket();
+            GameObject.FindGameObjectWithTag("Milk Bucket").GetComponent<MilkBucket>().EmptyBucket();
             animator.SetInteger("Phase", 0);
             fillBar.ShowFillBar();
             StartCoroutine(fillBar.FillBarStart());

@@ -8,7 +8,7 @@ public class EggBasket : MonoBehaviour {
 	private GameManager gameManager;
 	private InteractionSystem interactionSystem;
 	private InteractionObject iKInteractionObject;
-	private InteractionControl interactioncControl;
+	private InteractionControl interactionControl;
 	private MeshRenderer eggsRenderer;
 
 	public bool hasEggs;
@@ -20,7 +20,7 @@ public class EggBasket : MonoBehaviour {
 		player = GameObject.FindGameObjectWithTag ("Player");
 		gameManager = GameObject.Find("God").GetComponent<GameManager>();
 		interactionSystem = player.GetComponent<InteractionSystem> ();
-		interactioncControl = player.GetComponent<InteractionControl> ();
+		interactionControl = player.GetComponent<InteractionControl> ();
 		// Needs a child with an Eggs component and a MeshRenderer; the eggs stay hidden until
 		// CollectEggs.
 		eggsRenderer = GetComponentInChildren<Eggs> ().GetComponent<MeshRenderer> ();

@@ -37,7 +37,7 @@ public class GameManager : MonoBehaviour {
     public Transform doorHandle;
 
     Goat goatManager;
-    Lady playeryManager;
+    Lady playerManager;
     Shopkeeper shopkeeperManager;
 
     NavMeshAgent goatAgent;
@@ -110,7 +110,7 @@ public class GameManager : MonoBehaviour {
         else { playerAgent.speed = playerAgent.speed; }
         playerTransform = player.GetComponent<Transform>();
 		playerBehaviour = player.GetComponent<Behavior>();
-        playeryManager = player.GetComponent<Lady> ();
+        playerManager = player.GetComponent<Lady> ();
 		houseTransform = house.GetComponent<Transform> ();
 		houseAnimator = house.GetComponent<Animator> ();
 		gateAnimator = gate.GetComponent<Animator> ();
@@ -369,7 +369,7 @@ public class GameManager : MonoBehaviour {
                 playerAgent.SetDestination(houseEntryTransform.transform.position);
                 // Held items are dropped on the way in, except when carrying the basket, so its
                 // eggs can be eaten inside.
-                if(hasBasket == false) { StartCoroutine(DelayeDropObjects()); }
+                if(hasBasket == false) { StartCoroutine(DelayedDropObjects()); }
                 // The player must come within 0.5 units of the entry point before the door
                 // sequence starts. A click that clears walkingToHouse on the way ends the walk here;
                 // at bedtime the night's own call clears it too, and the walk home goes on.
@@ -545,7 +545,7 @@ public class GameManager : MonoBehaviour {
         StartCoroutine(GameObject.Find("Gate").GetComponent<OpenGate>().OpenGateInteract());
     }
     public void Shrine(GameObject interactObject) {
-        StartCoroutine(DelayeDropObjects());
+        StartCoroutine(DelayedDropObjects());
         StartCoroutine(interactObject.GetComponent<Shrine>().ShrineInteract());
     }
     public void PickUp(GameObject interactObject) {
@@ -562,7 +562,7 @@ public class GameManager : MonoBehaviour {
     }
     public void MilkBucket(GameObject interactObject) {
         if (hasBucket == false) {
-           StartCoroutine(DelayeDropObjects());
+           StartCoroutine(DelayedDropObjects());
             playerAgent.SetDestination(interactObject.transform.position);
             StartCoroutine(interactObject.GetComponent<MilkBucket>().pickUpBucket(interactObject));
         }
@@ -570,20 +570,20 @@ public class GameManager : MonoBehaviour {
     }
     public void WateringCan(GameObject interactObject) {
         if (hasWateringCan == false) {
-            StartCoroutine(DelayeDropObjects());
+            StartCoroutine(DelayedDropObjects());
             playerAgent.SetDestination(interactObject.transform.position);
-            StartCoroutine(interactObject.GetComponent<WateringCan>().pickUpBucket(interactObject));
+            StartCoroutine(interactObject.GetComponent<WateringCan>().pickUpCan(interactObject));
         }
         else { interactionControl.Drop(wateringCan); }
     }
     public void RunDrop() {
-        StartCoroutine(DelayeDropObjects());
+        StartCoroutine(DelayedDropObjects());
     }
     /// <summary>
     /// Everything the player holds is dropped, one item per frame. The basket is kept while walking
     /// to the house.
     /// </summary>
-    public IEnumerator DelayeDropObjects() {
+    public IEnumerator DelayedDropObjects() {
         if (hasBasket) {
             if (walkingToHouse) { yield break; }
             GameObject basketObject = GameObject.Find("Egg basket");
@@ -622,7 +622,7 @@ public class GameManager : MonoBehaviour {
     }
     public void EggBasket(GameObject interactObject) {
         if (hasBasket == false) {
-            StartCoroutine(DelayeDropObjects());
+            StartCoroutine(DelayedDropObjects());
             playerAgent.SetDestination(interactObject.transform.position);
             StartCoroutine(interactObject.GetComponent<EggBasket>().pickUpBasket(interactObject));
         }
@@ -636,7 +636,7 @@ public class GameManager : MonoBehaviour {
     }
     public void Stick(GameObject interactObject) {
         if (hasStick == false) {
-            StartCoroutine(DelayeDropObjects());
+            StartCoroutine(DelayedDropObjects());
             playerAgent.SetDestination(interactObject.transform.position);
             StartCoroutine(interactObject.GetComponent<StickInteract>().PickUpStick(interactObject));
         }

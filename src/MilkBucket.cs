@@ -25,7 +25,7 @@ public class MilkBucket : MonoBehaviour
         interactionSystem = player.GetComponent<InteractionSystem>();
         fullHeight = milk.localPosition.y;
         milkRenderer = milk.GetComponent<MeshRenderer>();
-        EmptyuBucket();
+        EmptyBucket();
     }
 
     /// <summary>
@@ -67,7 +67,7 @@ public class MilkBucket : MonoBehaviour
         milk.localPosition = new Vector3(milk.localPosition.x, Mathf.Lerp(emptyHeight, fullHeight, fill), milk.localPosition.z);
     }
 
-    public void EmptyuBucket()
+    public void EmptyBucket()
     {
         milkRenderer.enabled = false;
         milk.localPosition = new Vector3(milk.localPosition.x, emptyHeight, milk.localPosition.z);

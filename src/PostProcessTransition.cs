@@ -384,7 +384,7 @@ public class PostProcessTransition : MonoBehaviour
             // The bucket may be absent, so it is checked before use.
             if(GameObject.Find("Milk Bucket") != null)
             {
-                GameObject.Find("Milk Bucket").GetComponent<MilkBucket>().EmptyuBucket();
+                GameObject.Find("Milk Bucket").GetComponent<MilkBucket>().EmptyBucket();
             }
             // The rooster chain only starts before the seventh stored day.
             if (PlayerPrefs.GetInt(PlayerPrefsController.dayCount) < 7)

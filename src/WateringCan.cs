@@ -28,7 +28,7 @@ public class WateringCan : MonoBehaviour {
 	/// Runs until the player is within 1 unit of the can; a left click while waiting cancels the
 	/// pickup entirely.
 	/// </summary>
-	public IEnumerator pickUpBucket(GameObject interactObject){
+	public IEnumerator pickUpCan(GameObject interactObject){
 
 		iKInteractionObject = interactObject.GetComponent<InteractionObject> ();
 

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Carrying (GameManager.DelayeDropObjects, InteractionControl.Drop, PickUp), the well and the
+/// Carrying (GameManager.DelayedDropObjects, InteractionControl.Drop, PickUp), the well and the
 /// plant, the gate, the stick and the shrine.
 /// </summary>
 public class CarryAndGardenTests : FarmTest
