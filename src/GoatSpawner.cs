@@ -25,7 +25,7 @@ public class GoatSpawner : MonoBehaviour
     float locationz;
     float offsetx;
     float offsety;
-    float rotationz;
+    float rotationy;
     float scalex = 1.0f;
     float scaley = 1.0f;
     void Start()
@@ -113,11 +113,11 @@ public class GoatSpawner : MonoBehaviour
         }
         locationx = Random.Range(-6f, 6f);
         locationz = Random.Range(-2.0f, 7f);
-        rotationz = Random.Range(0f,360f);
+        rotationy = Random.Range(0f,360f);
         // The spawner moves itself to a random spot in x from -6 to 6 and z from -2 to 7, and the
         // goat is created there.
         transform.position = new Vector3(locationx, 0, locationz);
-        transform.rotation = Quaternion.Euler(0,rotationz, 0);
+        transform.rotation = Quaternion.Euler(0,rotationy, 0);
         if (i > 0)
         {
             goatArray[i - 1] = Instantiate(goat, transform.position, transform.rotation);

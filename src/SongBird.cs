@@ -92,13 +92,13 @@ public class SongBird : MonoBehaviour
 
         animator.SetBool("Flight", false);
 
-        Quaternion newtransform = transform.rotation;
+        Quaternion newRotation = transform.rotation;
 
         // Zeroes only the raw quaternion x without normalising it, which roughly removes the pitch
         // left over from LookAt.
-        newtransform.x = 0;
+        newRotation.x = 0;
 
-        transform.rotation = newtransform;
+        transform.rotation = newRotation;
 
         float timer = waitTime;
 
