@@ -614,8 +614,7 @@ public class GameManager : MonoBehaviour {
         else { return; }
     }
     public void TheEntertainer(GameObject interactObject) {
-        Shopkeeper shopkeeper = interactObject.GetComponent<Shopkeeper>();
-        StartCoroutine(shopkeeper.Interact());
+        StartCoroutine(interactObject.GetComponent<Shopkeeper>().Interact());
     }
     public void ChickenHouse() {
         StartCoroutine(chickenHouse.ChickenHouseInteract());

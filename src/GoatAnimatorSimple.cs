@@ -40,7 +40,6 @@ public class GoatAnimatorSimple : MonoBehaviour
     void Update()
     {
         float speed = goatAgent.velocity.magnitude;
-        float deltaMagnitude = moveSpeed.Evaluate(animator.velocity.z);
         // Only the agent's real speed picks the animation: above 1 unit per second the fixed
         // Speedthreshold is sent, otherwise 0, so there is no blend in between.
         if (speed > 1) {

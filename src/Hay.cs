@@ -18,11 +18,8 @@ public class Hay : MonoBehaviour {
 		// never ends.
 		while( amountLeft > 0 )
 		{
-			float mockScale = amountLeft / 100f;
-			float _Scalex = mockScale;
-			float _Scaley = mockScale;
-			float _Scalez = mockScale;
-			transform.localScale = new Vector3(mockScale, mockScale, mockScale);
+			float scale = amountLeft / 100f;
+			transform.localScale = new Vector3(scale, scale, scale);
 			yield return null;
 
 		}

@@ -121,15 +121,13 @@ public class PostProcessTransition : MonoBehaviour
         if(PlayerPrefs.GetInt(PlayerPrefsController.dayCount) == 2)
         {
             Transform spawn = GameObject.Find("Crow Perch Position").GetComponent<Transform>();
-            GameObject clone;
-            clone = Instantiate(singleCrow, spawn.transform.position, spawn.transform.rotation);
+            Instantiate(singleCrow, spawn.transform.position, spawn.transform.rotation);
         }
 
         if(PlayerPrefs.GetInt(PlayerPrefsController.dayCount) == 3)
         {
             Transform spawn = GameObject.Find("Dead Song Bird Spawn Point").GetComponent<Transform>();
-            GameObject clone;
-            clone = Instantiate(deadBird, spawn.transform.position, spawn.transform.rotation);
+            Instantiate(deadBird, spawn.transform.position, spawn.transform.rotation);
         }
         if (PlayerPrefs.GetInt(PlayerPrefsController.dayCount) == 4)
         {
@@ -478,21 +476,18 @@ public class PostProcessTransition : MonoBehaviour
                 if (PlayerPrefs.GetInt(PlayerPrefsController.dayCount) == 2)
                 {
                     Transform spawn = GameObject.Find("Crow Perch Position").GetComponent<Transform>();
-                    GameObject clone;
-                    clone = Instantiate(singleCrow, spawn.transform.position, spawn.transform.rotation);
+                    Instantiate(singleCrow, spawn.transform.position, spawn.transform.rotation);
                 }
 
                 if (PlayerPrefs.GetInt(PlayerPrefsController.dayCount) == 3)
                 {
                     Transform spawn = GameObject.Find("Dead Song Bird Spawn Point").GetComponent<Transform>();
-                    GameObject clone;
-                    clone = Instantiate(deadBird, spawn.transform.position, spawn.transform.rotation);
+                    Instantiate(deadBird, spawn.transform.position, spawn.transform.rotation);
                 }
 
                 if (PlayerPrefs.GetInt(PlayerPrefsController.dayCount) == 4)
                 {
-                    AudioSource playAudio = GameObject.Find("Bang bang").GetComponent<AudioSource>();
-                    playAudio.Play();
+                    GameObject.Find("Bang bang").GetComponent<AudioSource>().Play();
                     StartCoroutine(GameObject.Find("Ghost Goat Spawner").GetComponent<GhostGoatSpawner>().SpawnGoats());
 
                 }
