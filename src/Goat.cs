@@ -627,9 +627,7 @@ public class Goat : MonoBehaviour
 
         GetComponent<Rigidbody>().isKinematic = true;
 
-        Vector3 newtransform = new Vector3(transform.position.x, navMeshOffset + 0.025f, transform.position.z);
-
-        transform.position = newtransform;
+        transform.position = new Vector3(transform.position.x, navMeshOffset + 0.025f, transform.position.z);
     }
 
 
@@ -743,9 +741,7 @@ public class Goat : MonoBehaviour
 
             // The grave list is re-queried one frame after InstantiateGrave, so the new grave is
             // included.
-            GameObject[] graveArray = new GameObject[1];
-
-            graveArray = GameObject.FindGameObjectsWithTag("Grave");
+            GameObject[] graveArray = GameObject.FindGameObjectsWithTag("Grave");
 
             GameObject closestGrave = graveArray[0];
 
@@ -951,8 +947,6 @@ public class Goat : MonoBehaviour
 
         gameManager.milking = true;
 
-        gameManager.interacting = true;
-
         interactionControl.Drop(milkBucket);
 
         StartCoroutine(Stop());
@@ -1027,8 +1021,6 @@ public class Goat : MonoBehaviour
 
                 gameManager.milking = false;
 
-                gameManager.interacting = false;
-
                 yield break;
 
             }
@@ -1089,8 +1081,6 @@ public class Goat : MonoBehaviour
         Resume();
 
         gameManager.milking = false;
-
-        gameManager.interacting = false;
 
         called = false;
     }
