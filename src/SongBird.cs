@@ -56,7 +56,7 @@ public class SongBird : MonoBehaviour
         // A new material per bird, so colour and offset changes do not touch other birds.
         birdRender.material = new Material(shader);
 
-        birdRender.material.mainTexture = (texture);
+        birdRender.material.mainTexture = texture;
 
         birdRender.material.SetTextureOffset("_MainTex", new Vector2(offsetx, offsety));
 
